@@ -1,0 +1,521 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class LWarehouseManager
+{
+	public struct WarehouseIfData
+	{
+		public int level;
+
+		public float transporterLoad;
+
+		public float loadingspeed;
+
+		public int transporters;
+	}
+
+	public struct WarehouseOverseer
+	{
+		public BigNumber price;
+
+		public int priceXBefore3;
+
+		public int priceXAfter3;
+
+		public float sellOff;
+
+		public float updatePrice1;
+
+		public float updatePrice2;
+
+		public float updatePrice3;
+
+		public float walkingSpeed1;
+
+		public float walkingSpeed2;
+
+		public float walkingSpeed3;
+
+		public float loadingSpeed1;
+
+		public float loadingSpeed2;
+
+		public float loadingSpeed3;
+
+		public int effectTime1;
+
+		public int effectTime2;
+
+		public int effectTime3;
+	}
+
+	private static WarehouseItem _warehouseData;
+
+	private static WarehouseOverseer _warehouseOverseerData;
+
+	private static Dictionary<int, WarehouseIfData> _warehouseIfDatas = new Dictionary<int, WarehouseIfData>();
+
+	public static List<PropertyType> _prolist = new List<PropertyType>();
+
+	public static WarehouseItem warehouseData => _warehouseData;
+
+	public static WarehouseOverseer warehouseOverseerData => _warehouseOverseerData;
+
+	public static void LoadDataMgr()
+	{
+		CSingletonMonoBehaviour<CSVManager>.Instance.ReadGameConfigTable("warehouseLvData", ParseWarehouse);
+		CSingletonMonoBehaviour<CSVManager>.Instance.ReadGameConfigTable("warehouseLvDataIf", ParseWarehouseIf);
+		CSingletonMonoBehaviour<CSVManager>.Instance.ReadGameConfigTable("warehouseOverseer", ParseWarehouseOverseer);
+		_prolist.Add(PropertyType.TranExtraction);
+		_prolist.Add(PropertyType.LoadingSpeed);
+		_prolist.Add(PropertyType.LoadperTransporter);
+		_prolist.Add(PropertyType.Transporters);
+		_prolist.Add(PropertyType.WalkingSpeed);
+	}
+
+	/// <summary>
+	/// The warehouse has one item only: each row replaces _warehouseData, so the last row wins.
+	/// </summary>
+	private static void ParseWarehouse(CSVTable tables)
+	{
+		if (tables == null)
+		{
+			Debug.LogError("   tables  null  ");
+			return;
+		}
+		Debug.LogError(" ParseElevator " + tables.ToString());
+		IEnumerator enumerator = tables.GetEnumerator();
+		try
+		{
+			while (enumerator.MoveNext())
+			{
+				CSVDataObject cSVDataObject = (CSVDataObject)enumerator.Current;
+				int num = int.Parse(cSVDataObject["Index"]);
+				double num2 = double.Parse(cSVDataObject["LoadingSpeed"]);
+				int loadingSpeedBaseUnits = int.Parse(cSVDataObject["LoadingSpeedUnits"]);
+				float loadingSpeedXBefore = float.Parse(cSVDataObject["LoadingSpeedXBefore20"]);
+				float loadingSpeedXAfter = float.Parse(cSVDataObject["LoadingSpeedXAfter20"]);
+				double num3 = double.Parse(cSVDataObject["LoadPerTransporter"]);
+				int transporterLoadUnits = int.Parse(cSVDataObject["LoadPerTransporterUnits"]);
+				float walkingSpeed = float.Parse(cSVDataObject["WalkingSpeed"]);
+				int transporters = int.Parse(cSVDataObject["Transporters"]);
+				double num4 = double.Parse(cSVDataObject["UpdateCost"]);
+				int updateUnits = int.Parse(cSVDataObject["UpdateCostUnits"]);
+				float updateCostXBefore = float.Parse(cSVDataObject["UpdateCostXBefore25"]);
+				float updateCostXAfter = float.Parse(cSVDataObject["UpdateCostXAfter25"]);
+				BigNumber loadingSpeedBase = new BigNumber(num2, loadingSpeedBaseUnits);
+				BigNumber transporterLoadBase = new BigNumber(num3, transporterLoadUnits);
+				BigNumber bigNumber = new BigNumber(num4, updateUnits);
+				_warehouseData = new WarehouseItem(num, loadingSpeedBase, loadingSpeedXBefore, loadingSpeedXAfter, transporterLoadBase, walkingSpeed, transporters, bigNumber, updateCostXBefore, updateCostXAfter);
+			}
+		}
+		finally
+		{
+			IDisposable disposable;
+			if ((disposable = (enumerator as IDisposable)) != null)
+			{
+				disposable.Dispose();
+			}
+		}
+	}
+
+	/// <summary>
+	/// Levels must be ascending and unique, for the same reasons as the shaft threshold table.
+	/// </summary>
+	private static void ParseWarehouseIf(CSVTable tables)
+	{
+		if (tables == null)
+		{
+			Debug.LogError("   tables  null  ");
+			return;
+		}
+		Debug.LogError(" ParseElevatorIf " + tables.ToString());
+		IEnumerator enumerator = tables.GetEnumerator();
+		try
+		{
+			while (enumerator.MoveNext())
+			{
+				CSVDataObject cSVDataObject = (CSVDataObject)enumerator.Current;
+				int num = int.Parse(cSVDataObject["Level"]);
+				float num2 = float.Parse(cSVDataObject["loadpertransporter"]);
+				float num3 = float.Parse(cSVDataObject["loadingspeed"]);
+				int num4 = int.Parse(cSVDataObject["transporters"]);
+				WarehouseIfData value = default(WarehouseIfData);
+				value.level = num;
+				value.transporterLoad = num2;
+				value.loadingspeed = num3;
+				value.transporters = num4;
+				_warehouseIfDatas.Add(num, value);
+			}
+		}
+		finally
+		{
+			IDisposable disposable;
+			if ((disposable = (enumerator as IDisposable)) != null)
+			{
+				disposable.Dispose();
+			}
+		}
+	}
+
+	/// <summary>
+	/// Only the last row takes effect, because each row overwrites the single struct.
+	/// </summary>
+	private static void ParseWarehouseOverseer(CSVTable tables)
+	{
+		if (tables == null)
+		{
+			Debug.LogError("   tables  null  ");
+			return;
+		}
+		Debug.LogError(" ParseWarehouseOverseer " + tables.ToString());
+		IEnumerator enumerator = tables.GetEnumerator();
+		try
+		{
+			while (enumerator.MoveNext())
+			{
+				CSVDataObject cSVDataObject = (CSVDataObject)enumerator.Current;
+				string text_price = cSVDataObject["Price"];
+				int num = int.Parse(cSVDataObject["PriceXBefore3"]);
+				int num2 = int.Parse(cSVDataObject["PriceXAfter3"]);
+				float num3 = float.Parse(cSVDataObject["SellPriceOff"]);
+				float num4 = float.Parse(cSVDataObject["UpdatePriceLevel1"]);
+				float num5 = float.Parse(cSVDataObject["UpdatePriceLevel2"]);
+				float num6 = float.Parse(cSVDataObject["UpdatePriceLevel3"]);
+				float num7 = float.Parse(cSVDataObject["WalkingSpeedLevel1"]);
+				float num8 = float.Parse(cSVDataObject["WalkingSpeedLevel2"]);
+				float num9 = float.Parse(cSVDataObject["WalkingSpeedLevel3"]);
+				float num10 = float.Parse(cSVDataObject["LoadingSpeedLevel1"]);
+				float num11 = float.Parse(cSVDataObject["LoadingSpeedLevel2"]);
+				float num12 = float.Parse(cSVDataObject["LoadingSpeedLevel3"]);
+				int num13 = int.Parse(cSVDataObject["lv1Activity"]);
+				int num14 = int.Parse(cSVDataObject["lv2Activity"]);
+				int num15 = int.Parse(cSVDataObject["lv3Activity"]);
+				_warehouseOverseerData.price = new BigNumber(text_price);
+				_warehouseOverseerData.priceXBefore3 = num;
+				_warehouseOverseerData.priceXAfter3 = num2;
+				_warehouseOverseerData.sellOff = num3;
+				_warehouseOverseerData.updatePrice1 = num4;
+				_warehouseOverseerData.updatePrice2 = num5;
+				_warehouseOverseerData.updatePrice3 = num6;
+				_warehouseOverseerData.walkingSpeed1 = num7;
+				_warehouseOverseerData.walkingSpeed2 = num8;
+				_warehouseOverseerData.walkingSpeed3 = num9;
+				_warehouseOverseerData.loadingSpeed1 = num10;
+				_warehouseOverseerData.loadingSpeed2 = num11;
+				_warehouseOverseerData.loadingSpeed3 = num12;
+				_warehouseOverseerData.effectTime1 = num13;
+				_warehouseOverseerData.effectTime2 = num14;
+				_warehouseOverseerData.effectTime3 = num15;
+			}
+		}
+		finally
+		{
+			IDisposable disposable;
+			if ((disposable = (enumerator as IDisposable)) != null)
+			{
+				disposable.Dispose();
+			}
+		}
+	}
+
+	/// <summary>
+	/// For the warehouse, the MiningSpeed kind returns the loading-speed bonus for tiers 0 to 2.
+	/// </summary>
+	public static float GetBufValue(EManagerBufKind kind, int level)
+	{
+		if (kind == EManagerBufKind.MiningSpeed)
+		{
+			switch (level)
+			{
+			case 0:
+				return _warehouseOverseerData.loadingSpeed1;
+			case 1:
+				return _warehouseOverseerData.loadingSpeed2;
+			case 2:
+				return _warehouseOverseerData.loadingSpeed3;
+			}
+		}
+		else if (kind == EManagerBufKind.MovementSpeed)
+		{
+			switch (level)
+			{
+			case 0:
+				return _warehouseOverseerData.walkingSpeed1;
+			case 1:
+				return _warehouseOverseerData.walkingSpeed2;
+			case 2:
+				return _warehouseOverseerData.walkingSpeed3;
+			}
+		}
+		else if (kind == EManagerBufKind.UpgradeCost)
+		{
+			switch (level)
+			{
+			case 0:
+				return _warehouseOverseerData.updatePrice1;
+			case 1:
+				return _warehouseOverseerData.updatePrice2;
+			case 2:
+				return _warehouseOverseerData.updatePrice3;
+			}
+		}
+		return 0f;
+	}
+
+	public static int GetEffectTime(int level)
+	{
+		switch (level)
+		{
+		case 0:
+			return _warehouseOverseerData.effectTime1;
+		case 1:
+			return _warehouseOverseerData.effectTime2;
+		case 2:
+			return _warehouseOverseerData.effectTime3;
+		default:
+			return 0;
+		}
+	}
+
+	public static BigNumber GetHireManagerCost(int count)
+	{
+		new BigNumber(1.0, 1);
+		double num = 1.0;
+		BigNumber bigNumber = _warehouseOverseerData.price;
+		if (count <= 3)
+		{
+			num *= Math.Pow(_warehouseOverseerData.priceXBefore3, count);
+		}
+		else
+		{
+			num *= Math.Pow(_warehouseOverseerData.priceXBefore3, 3.0);
+			num *= Math.Pow(_warehouseOverseerData.priceXAfter3, count - 3);
+		}
+		// Here the multiplier is rounded to two decimals, not truncated.
+		num = Math.Round(num, 2);
+		return bigNumber.Multiply(num);
+	}
+
+	public static bool GetBoost(WarehouseItem item, out int level1, out int level2)
+	{
+		level1 = 0;
+		level2 = 1;
+		foreach (int key in _warehouseIfDatas.Keys)
+		{
+			if (key <= item.level)
+			{
+				level1 = key;
+			}
+			else
+			{
+				level2 = key;
+				break;
+			}
+		}
+		return level1 < level2;
+	}
+
+	public static int GetTransporters(WarehouseItem item, int level)
+	{
+		int num = item.transporters;
+		foreach (WarehouseIfData value in _warehouseIfDatas.Values)
+		{
+			if (level >= value.level)
+			{
+				num = value.transporters;
+				continue;
+			}
+			break;
+		}
+		return num;
+	}
+
+	public static int GetTransporters(WarehouseItem item)
+	{
+		return GetTransporters(item, item.level);
+	}
+
+	/// <summary>
+	/// Walking speed is fixed per item; level does not affect it.
+	/// </summary>
+	public static float GetWalkingSpeed(WarehouseItem item, int level)
+	{
+		return item.walkingSpeed;
+	}
+
+	public static float GetWalkingSpeed(WarehouseItem item)
+	{
+		return GetWalkingSpeed(item, item.level);
+	}
+
+	/// <summary>
+	/// Threshold rows at level 20 or below replace steps of loadingSpeedXBefore20, and rows above
+	/// 20 replace steps of loadingSpeedXAfter20. For example, at level 25 with rows at 10 and 22,
+	/// the multiplier is r10 * r22 * Xb^18 * Xa^4.
+	/// </summary>
+	public static BigNumber GetLoadingSpeed(WarehouseItem item, int level)
+	{
+		BigNumber bigNumber = new BigNumber();
+		bigNumber.SetNumber(item.loadingSpeed);
+		double num = 1.0;
+		int num2 = 0;
+		int num3 = 0;
+		foreach (WarehouseIfData value in _warehouseIfDatas.Values)
+		{
+			if (level >= value.level)
+			{
+				if (value.level > 20)
+				{
+					num3++;
+				}
+				else
+				{
+					num2++;
+				}
+				num *= value.loadingspeed;
+				continue;
+			}
+			break;
+		}
+		if (level <= 20)
+		{
+			num *= Math.Pow(item.loadingSpeedXBefore20, level - 1 - num2);
+		}
+		else
+		{
+			// 19 is the number of steps from level 1 to level 20.
+			num *= Math.Pow(item.loadingSpeedXBefore20, 19 - num2);
+			num *= Math.Pow(item.loadingSpeedXAfter20, level - 20 - num3);
+		}
+		num = Math.Round(num, 2);
+		return bigNumber.Multiply(num);
+	}
+
+	public static BigNumber GetLoadingSpeed(WarehouseItem item)
+	{
+		return GetLoadingSpeed(item, item.level);
+	}
+
+	/// <summary>
+	/// Levels up to 25 use updateCostXBefore25 per step, and later levels use updateCostXAfter25.
+	/// For example, level 30 costs updateCost * Xb^24 * Xa^5.
+	/// </summary>
+	public static BigNumber GetUpdateCost(WarehouseItem item, int level)
+	{
+		BigNumber bigNumber = new BigNumber();
+		bigNumber.SetNumber(item.updateCost);
+		double num = 1.0;
+		if (level <= 25)
+		{
+			num *= Math.Pow(item.updateCostXBefore25, level - 1);
+		}
+		else
+		{
+			num *= Math.Pow(item.updateCostXBefore25, 24.0);
+			num *= Math.Pow(item.updateCostXAfter25, level - 25);
+		}
+		num = Math.Round(num, 2);
+		return bigNumber.Multiply(num);
+	}
+
+	public static BigNumber GetTotalUpdateCost(WarehouseItem item, int level)
+	{
+		BigNumber bigNumber = new BigNumber();
+		for (int i = 1; i <= level - item.level; i++)
+		{
+			bigNumber.Add(GetUpdateCost(item, item.level + i));
+		}
+		return bigNumber;
+	}
+
+	public static int GetMaxLevel(WarehouseItem item, float discount = 1f)
+	{
+		BigNumber bigNumber = new BigNumber();
+		bool flag = true;
+		int num = 0;
+		while (flag)
+		{
+			if (bigNumber.IsBiggerAndNotEquals(ZGameDataMgr._warehouseDataMgr.gameCoin))
+			{
+				flag = false;
+				num--;
+			}
+			else
+			{
+				num++;
+				bigNumber.Add(GetUpdateCost(item, item.level + num).Multiply(discount));
+			}
+		}
+		return num;
+	}
+
+	/// <summary>
+	/// Uses the threshold transporterLoad factors, together with the loading-speed per-level
+	/// multipliers and the same split at level 20.
+	/// </summary>
+	public static BigNumber GetLoadPerTransporter(WarehouseItem item, int level)
+	{
+		BigNumber bigNumber = new BigNumber();
+		bigNumber.SetNumber(item.loadPerTransporter);
+		double num = 1.0;
+		int num2 = 0;
+		int num3 = 0;
+		foreach (WarehouseIfData value in _warehouseIfDatas.Values)
+		{
+			if (level >= value.level)
+			{
+				if (value.level > 20)
+				{
+					num3++;
+				}
+				else
+				{
+					num2++;
+				}
+				num *= value.transporterLoad;
+				continue;
+			}
+			break;
+		}
+		if (level <= 20)
+		{
+			num *= Math.Pow(item.loadingSpeedXBefore20, level - 1 - num2);
+		}
+		else
+		{
+			num *= Math.Pow(item.loadingSpeedXBefore20, 19 - num2);
+			num *= Math.Pow(item.loadingSpeedXAfter20, level - 20 - num3);
+		}
+		num = Math.Round(num, 2);
+		return bigNumber.Multiply(num);
+	}
+
+	public static BigNumber GetLoadPerTransporter(WarehouseItem item)
+	{
+		return GetLoadPerTransporter(item, item.level);
+	}
+
+	/// <summary>
+	/// Always uses the item's current level.
+	/// </summary>
+	public static BigNumber GetTotalLoad(WarehouseItem item)
+	{
+		return GetLoadPerTransporter(item).Multiply(GetTransporters(item));
+	}
+
+	public static BigNumber GetExtraction(WarehouseItem item, int level)
+	{
+		BigNumber bigNumber = GetLoadPerTransporter(item, level);
+		int num = GetTransporters(item, level);
+		// Output is load times transporters/14.6; for example, 73 transporters give load * 5.
+		return bigNumber.Multiply((float)num / 14.6f);
+	}
+
+	public static BigNumber GetExtraction(WarehouseItem item)
+	{
+		return GetExtraction(item, item.level);
+	}
+}

@@ -1,0 +1,42 @@
+using UnityEngine;
+
+public class MinerEntiry : MonoBehaviour
+{
+    FSMSystem fsmSystem
+    {
+        get;
+        set;
+    }
+
+    void Start()
+    {
+        // Transition names must match the strings used in each TransitionReason, and target IDs
+        // must match the IDs passed to each state constructor.
+        fsmSystem = new FSMSystem(this.gameObject);
+
+        FSMBaseState idleState = new FSMIdleState(fsmSystem);
+        idleState.AddTransition("MiningFSMT", "MiningFSMStateID");
+
+        FSMBaseState miningState = new FSMMiningState(fsmSystem);
+        miningState.AddTransition("TransportationFSMT", "TransportFSMStateID");
+
+        FSMBaseState transportState = new FSMTransportState(fsmSystem);
+        transportState.AddTransition("IdleFSMT", "IdleFSMStateID");
+        transportState.AddTransition("UnloadingFSMT", "UnloadFSMStateID");
+        transportState.AddTransition("MiningFSMT", "MiningFSMStateID");
+
+        FSMBaseState unloadState = new FSMUnloadState(fsmSystem);
+        unloadState.AddTransition("TransportationFSMT", "TransportFSMStateID");
+
+        fsmSystem.AddFSMSate(idleState);
+        fsmSystem.AddFSMSate(miningState);
+        fsmSystem.AddFSMSate(transportState);
+        fsmSystem.AddFSMSate(unloadState);
+    }
+
+    void Update()
+    {
+        // fsmSystem exists only after Start has run.
+        fsmSystem.UpdateSystem();
+    }
+}
