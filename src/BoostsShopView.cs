@@ -20,6 +20,8 @@ public class BoostsShopView : TalroDorHelper
     void Start()
     {
         InitBoostItems();
+        InitSkillPointItems();
+        StartCoroutine(InitAdjustPosAndContentSize());
     }
 
     void InitBoostItems()

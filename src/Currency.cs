@@ -18,6 +18,7 @@ public delegate void StatusHandler(EManagerStatus status);
 
 /// <summary>
 /// Number change event
+/// Carries no arguments, so listeners re-read the item after they are notified.
 /// </summary>
 public delegate void NumManipulationHandler();
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -13,6 +14,40 @@ public class FSMBaseState
     /// 状态id
     /// </summary>
     public string mStateID;
+    /// <summary>
+    /// 所属状态机
+    /// </summary>
+    protected FSMSystem mFSMSystem;
+    /// <summary>
+    /// 播放动画的Animator
+    /// </summary>
+    protected Animator mAnimator;
+    /// <summary>
+    /// 转化条件 -> 目标状态id
+    /// </summary>
+    private Dictionary<string, string> mTransitionDic = new Dictionary<string, string>();
+
+    public FSMBaseState(FSMSystem fsmSystem, string stateID)
+    {
+        mFSMSystem = fsmSystem;
+        mStateID = stateID;
+    }
+
+    /// <summary>
+    /// 添加转化条件
+    /// </summary>
+    public void AddTransition(string transition, string stateID)
+    {
+        // Adding the same transition again points it at the later state id.
+        mTransitionDic[transition] = stateID;
+    }
+
+    /// <summary>
+    /// 播放这个状态的动画
+    /// </summary>
+    public virtual void PlayAnim()
+    {
+    }
 
     /// <summary>
     /// 进入这个状态时这个方法执行
@@ -58,8 +93,13 @@ public class FSMBaseState
     /// </summary>
     public virtual string GetStateIdByTransition(string transition)
     {
-        // FSMSystem.TransitionFSMState compares against this exact string and keeps the current
-        // state when it is returned.
+        // A transition never added gives "NullFSMStateID"; FSMSystem.TransitionFSMState compares
+        // against this exact string and keeps the current state when it is returned.
+        string stateID;
+        if (mTransitionDic.TryGetValue(transition, out stateID))
+        {
+            return stateID;
+        }
         return "NullFSMStateID";
     }
 

@@ -30,10 +30,12 @@ public class InternetSyn
     public const string _CHANGE_DEVICE_TIME = "ChangeDeviceTime";
 
 
-    private string GetInternetTime()
-    {
-        int _port = 13;
-        string[] _hosts = new string[]
+    /// <summary>
+    /// The daytime servers asked in turn and their port: a setting, which tests and runs point at
+    /// 127.0.0.1.
+    /// </summary>
+    public static int Port = 13;
+    public static string[] Hosts = new string[]
         {
             "time-a.nist.gov", // NIST, Gaithersburg, Maryland
 			"clock.sgi.com", // Silicon Graphics, Mountain View, California
@@ -42,6 +44,11 @@ public class InternetSyn
 			"time-b.nist.gov", // NIST, Gaithersburg, Maryland
 			"tick.mit.edu" // MIT, Cambridge, Massachusetts
         };
+
+    private string GetInternetTime()
+    {
+        int _port = Port;
+        string[] _hosts = Hosts;
 
         Socket _s = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
         _s.ReceiveTimeout = 2000;

@@ -197,7 +197,7 @@ public class LElevatorManager
     public static float GetBufValue(EManagerBufKind kind, int level)
     {
         // Only levels 0 to 2 map to the three table tiers; any other level or kind returns 0.
-        if (kind == EManagerBufKind.DownloadSpeed)
+        if (kind == EManagerBufKind.LoadingSpeed)
         {
             if (level == 0)
             {

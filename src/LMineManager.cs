@@ -1,9 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// Carries no arguments, so listeners re-read the item after they are notified.
-/// </summary>
-public delegate void NumManipulationHandler();
 #region 矿区数据
 
 /// <summary>

@@ -226,7 +226,7 @@ public class LWarehouseManager
 	/// </summary>
 	public static float GetBufValue(EManagerBufKind kind, int level)
 	{
-		if (kind == EManagerBufKind.MiningSpeed)
+		if (kind == EManagerBufKind.LoadingSpeed)
 		{
 			switch (level)
 			{

@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using TipsUtils;
-using Gardedor;
 using DG.Tweening;
 using UnityEngine.Events;
  
@@ -46,7 +44,7 @@ public class ManagerCellView : TalroDorHelper
         string titleStr="";
         switch (managerInfo._title)
         {
-            case EManagerTitle.Junior:
+            case EManagerTitle.JuniorTitle:
                 str += "junior";
                 titleStr= ConfigFileMgr.GetContentByKey("Junior");
                 break;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Spine.Unity;
-using Gardedor;
 
 /// <summary>
 /// Manager portrait on a shaft, elevator or warehouse; it shows an idle placeholder when no manager
@@ -105,7 +104,7 @@ public class ManagerView : TalroDorHelper
             if (effect.activeSelf)
                 effect.SetActive(false);
         }
-        else if (managerInfo._status == EManagerStatus.Ready)
+        else if (managerInfo._status == EManagerStatus.Idle)
         {
             coolText.gameObject.SetActive(false);
             buffBtn.SetActive(true);
@@ -154,7 +153,7 @@ public class ManagerView : TalroDorHelper
             string titleStr = "";
             switch (managerInfo._title)
             {
-                case EManagerTitle.Junior:
+                case EManagerTitle.JuniorTitle:
                     titleStr += "junior_";                    
                     break;
                 case EManagerTitle.MediumTitle:

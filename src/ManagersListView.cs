@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using TipsUtils;
-using Gardedor;
 
 /// <summary>
 /// Manager list for one slot: the manager assigned to slot index sits in assignedContent, and every

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using TipsUtils;
-using Gardedor;
 using Spine.Unity;
 
 /// <summary>

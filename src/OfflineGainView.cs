@@ -22,7 +22,7 @@ public class OfflineGainView : TalroDorHelper
     {
         if (!adBtn.interactable)
         {
-            if (EasyMobile.NemoAdManager.instance.isRewardedReady())
+            if (EasyMobile.GalvelioAdManager.instance.isRewardedReady())
             {
                 adBtn.interactable = true;                
                 adBtnText.text = ConfigFileMgr.GetContentByKey("CollectX2");
@@ -30,7 +30,7 @@ public class OfflineGainView : TalroDorHelper
         }
         else
         {
-            if (!EasyMobile.NemoAdManager.instance.isRewardedReady())
+            if (!EasyMobile.GalvelioAdManager.instance.isRewardedReady())
             {
                 adBtn.interactable = false;
                 adBtnText.text = ConfigFileMgr.GetContentByKey("NoVideo");
@@ -73,8 +73,8 @@ public class OfflineGainView : TalroDorHelper
     public void CollectWithAd()
     {
         soundManager.SoundUIClick();        
-        EasyMobile.NemoAdManager.instance.SetAdsFinishedListener(OnRewardedAdCompleted);
-         EasyMobile.NemoAdManager.instance.ShowRewardedAd();
+        EasyMobile.GalvelioAdManager.instance.SetAdsFinishedListener(OnRewardedAdCompleted);
+         EasyMobile.GalvelioAdManager.instance.ShowRewardedAd();
     }
 
     /// <summary>

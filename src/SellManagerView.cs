@@ -113,8 +113,8 @@ public class SellManagerView : TalroDorHelper {
 		soundManager.SoundUIClick();
 		// The listener is set before the ad is shown so the completion callback is in place when
 		// it arrives.
-		NemoAdManager.instance.SetAdsFinishedListener(OnRewardedAdCompleted);
-		NemoAdManager.instance.ShowRewardedAd();
+		GalvelioAdManager.instance.SetAdsFinishedListener(OnRewardedAdCompleted);
+		GalvelioAdManager.instance.ShowRewardedAd();
 	}
 
 	public void OnRewardedAdCompleted(AdFinishState state) {

@@ -53,10 +53,10 @@ public class ShaftBarrierView : TalroDorHelper {
 			gameObject.SetActive(false);
 		}
 
-		// The button needs enough coins and the WaitForUnlock state; the price turns red only for
+		// The button needs enough coins and the Locked state; the price turns red only for
 		// a coin shortfall.
 		if (ZGameDataMgr._warehouseDataMgr.gameCoin.IsBiggerThan(barrierInfo.barrierCost) == true) {
-			if (barrierInfo.state == BarrierStatus.WaitForUnlock) {
+			if (barrierInfo.state == BarrierStatus.Locked) {
 				barrierBtn.interactable = true;
 			} else {
 				barrierBtn.interactable = false;
@@ -74,7 +74,7 @@ public class ShaftBarrierView : TalroDorHelper {
 
 	public void BarrierClick() {
 		// Coins and state are checked again on click, since they may change between refreshes.
-		if (ZGameDataMgr._warehouseDataMgr.gameCoin.IsBiggerThan(barrierInfo.barrierCost) == true && barrierInfo.state == BarrierStatus.WaitForUnlock) {
+		if (ZGameDataMgr._warehouseDataMgr.gameCoin.IsBiggerThan(barrierInfo.barrierCost) == true && barrierInfo.state == BarrierStatus.Locked) {
 			ZGameDataMgr._achievementMgr.CompleteAchievement(AchievementType.UNLOCK_BLOCK, 1);
             ZGameDataMgr._warehouseDataMgr.MinusGameCoin(barrierInfo.barrierCost);
 			barrierInfo.ChangeState(BarrierStatus.Unlocking);

@@ -139,7 +139,7 @@ public class TransporterView : TalroDorHelper
 		{
 			if (this.managerInfo._status == EManagerStatus.InEffect)
 			{
-				if (this.managerInfo._bufKind == EManagerBufKind.Extraction)
+				if (this.managerInfo._bufKind == EManagerBufKind.LoadingSpeed)
 				{
 					this.loadingBuff = 1f + this.managerInfo._bufValue;
 				}

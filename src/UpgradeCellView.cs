@@ -64,7 +64,7 @@ public class UpgradeCellView : TalroDorHelper
 				this.name.text = ConfigFileMgr.GetContentByKey("UpgradePro4", null);
 				this.coinImg.gameObject.SetActive(false);
 			}
-			else if (this.pro == PropertyType.Extraction)
+			else if (this.pro == PropertyType.TranExtraction)
 			{
 				text = "Icon/icon_extraction";
 				this.name.text = ConfigFileMgr.GetContentByKey("UpgradePro5", null);
@@ -94,7 +94,7 @@ public class UpgradeCellView : TalroDorHelper
 				this.name.text = ConfigFileMgr.GetContentByKey("UpgradePro2", null);
 			}
 		}
-		else if (this.managerType == EManagerType.MinerShaft)
+		else if (this.managerType == EManagerType.Shaft)
 		{
 			if (this.pro == PropertyType.Miners)
 			{
@@ -149,7 +149,7 @@ public class UpgradeCellView : TalroDorHelper
 		if (this.managerType == EManagerType.Warehouse)
 		{
 			this.warehouseInfo = ZGameDataMgr._warehouseDataMgr.GetWarehouseByID(this.mainView.area);
-			if (this.pro == PropertyType.Extraction)
+			if (this.pro == PropertyType.TranExtraction)
 			{
 				BigNumber extraction = LWarehouseManager.GetExtraction(this.warehouseInfo);
 				BigNumber extraction2 = LWarehouseManager.GetExtraction(this.warehouseInfo, this.warehouseInfo.level + level);
@@ -229,7 +229,7 @@ public class UpgradeCellView : TalroDorHelper
 				return;
 			}
 		}
-		else if (this.managerType == EManagerType.MinerShaft)
+		else if (this.managerType == EManagerType.Shaft)
 		{
 			// Shaft rows look up their shaft by shaftIndex, while the other types look up by area
 			// alone.

@@ -117,7 +117,7 @@ public class UpgradeView : TalroDorHelper
 				{
 					level = LElevatorManager.GetMaxLevel(this.elevatorInfo, this.discount);
 				}
-				else if (this.managerType == EManagerType.MinerShaft)
+				else if (this.managerType == EManagerType.Shaft)
 				{
 					level = LShaftManager.GetMaxLevel(this.shaftInfo, this.discount);
 				}
@@ -149,7 +149,7 @@ public class UpgradeView : TalroDorHelper
 			this.maxLevel = 2400;
 			return;
 		}
-		if (this.managerType == EManagerType.MinerShaft)
+		if (this.managerType == EManagerType.Shaft)
 		{
 			this.pros = LShaftManager._prolist;
 			this.shaftInfo = ZGameDataMgr._shaftDataMgr.GetShaftItemByIDAndIndex(this.mainView.area, this.shaftIndex);
@@ -210,7 +210,7 @@ public class UpgradeView : TalroDorHelper
 			flag = LElevatorManager.GetBoost(this.elevatorInfo, out this.boostLevel1, out this.boostLevel2);
 			path = "Icon/icon_manager_Junior_male";
 		}
-		else if (this.managerType == EManagerType.MinerShaft)
+		else if (this.managerType == EManagerType.Shaft)
 		{
 			this.curLevel = this.shaftInfo.level;
 			if (this.curLevel + level > this.maxLevel)
@@ -283,7 +283,7 @@ public class UpgradeView : TalroDorHelper
 			ZGameDataMgr._elevatorDataMgr.Upgrade(this.mainView.area, this.addLevel);
 			ZGameDataMgr._achievementMgr.CompleteAchievement(AchievementType.UPDATE_ELEVATOR, this.addLevel);
 		}
-		else if (this.managerType == EManagerType.MinerShaft)
+		else if (this.managerType == EManagerType.Shaft)
 		{
 			ZGameDataMgr._shaftDataMgr.Upgrade(this.mainView.area, this.shaftIndex, this.addLevel);
 			ZGameDataMgr._achievementMgr.CompleteAchievement(AchievementType.UPDATE_MINERSHAFT, this.addLevel);
@@ -304,7 +304,7 @@ public class UpgradeView : TalroDorHelper
 			{
 				level = LElevatorManager.GetMaxLevel(this.elevatorInfo, 1f);
 			}
-			else if (this.managerType == EManagerType.MinerShaft)
+			else if (this.managerType == EManagerType.Shaft)
 			{
 				level = LShaftManager.GetMaxLevel(this.shaftInfo, 1f);
 			}
@@ -316,7 +316,7 @@ public class UpgradeView : TalroDorHelper
 		}
 		this.soundManager.SoundLevelUp();
 		// The guide advances only when a shaft reaches exactly level 10.
-		if (this.managerType == EManagerType.MinerShaft && this.shaftInfo.level == 10)
+		if (this.managerType == EManagerType.Shaft && this.shaftInfo.level == 10)
 		{
 			this.guideController.DoNextGuide();
 		}
@@ -326,7 +326,7 @@ public class UpgradeView : TalroDorHelper
 	{
 		base.gameObject.SetActive(false);
 		this.soundManager.SoundUIQuit();
-		if (this.managerType == EManagerType.MinerShaft)
+		if (this.managerType == EManagerType.Shaft)
 		{
 			this.guideController.DoNextGuide();
 		}

@@ -18,7 +18,7 @@ public class UseBuffWinView : TalroDorHelper
 	private void RefreshText()
 	{
 		this.des.text = ConfigFileMgr.GetContentByKey("Effect", null);
-		if (this.manager._bufKind == EManagerBufKind.Extraction)
+		if (this.manager._bufKind == EManagerBufKind.LoadingSpeed)
 		{
 			Text text = this.des;
 			text.text = text.text + this.manager._bufValue + ConfigFileMgr.GetContentByKey("EffectDes1", null);

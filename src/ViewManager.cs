@@ -46,7 +46,7 @@ public class ViewManager : TalroDorHelper
        
         // The stored "player_cheat" flag defaults to false when the key is absent. Either it being
         // true or isGetDate being false hides the dial button.
-        if (UserDefault.getInstance().getBoolForKey("player_cheat", false) || !EasyMobile.NemoAdManager.instance.isGetDate )
+        if (UserDefault.getInstance().getBoolForKey("player_cheat", false) || !EasyMobile.GalvelioAdManager.instance.isGetDate )
         {
             dialBtn.SetActive(false);
         }

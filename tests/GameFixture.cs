@@ -1,0 +1,93 @@
+using System;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Text;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+[CollectionDefinition("Game")]
+public class GameCollection : ICollectionFixture<GameFixture>
+{
+}
+
+/// <summary>
+/// One game launched through the player's scenes, shared by the tests that need it: the static
+/// tables load once per process. Each test sets up the state it needs.
+/// </summary>
+public class GameFixture
+{
+    static readonly StringBuilder output = new StringBuilder();
+
+    /// <summary>
+    /// Saves go to a fresh folder, and the console is also kept for the tests to read.
+    /// </summary>
+    [ModuleInitializer]
+    internal static void Init()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
+        InternetSyn.Hosts = new string[] { "127.0.0.1" };
+        Console.SetOut(new Tee(Console.Out));
+    }
+
+    public GameFixture()
+    {
+        Scenes.Register();
+        SceneManager.LoadScene("Launch");
+        Step(3);
+    }
+
+    /// <summary>
+    /// Everything the game printed so far.
+    /// </summary>
+    public string Output
+    {
+        get { lock (output) return output.ToString(); }
+    }
+
+    public void Step(int frames = 1)
+    {
+        EngineLoop.Step(frames);
+    }
+
+    public void Run(float seconds)
+    {
+        EngineLoop.RunSeconds(seconds);
+    }
+
+    public T Find<T>() where T : UnityEngine.Object
+    {
+        return UnityEngine.Object.FindObjectOfType<T>();
+    }
+
+    class Tee : TextWriter
+    {
+        readonly TextWriter inner;
+
+        public Tee(TextWriter inner)
+        {
+            this.inner = inner;
+        }
+
+        public override Encoding Encoding
+        {
+            get { return inner.Encoding; }
+        }
+
+        public override void Write(char value)
+        {
+            lock (output) output.Append(value);
+            inner.Write(value);
+        }
+
+        public override void Write(string value)
+        {
+            lock (output) output.Append(value);
+            inner.Write(value);
+        }
+    }
+}
