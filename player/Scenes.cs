@@ -61,6 +61,7 @@ public static class Scenes
         UpgradeView upgrade = Window<UpgradeView>(ui, out vm.upgradeDialog);
         upgrade.upgradeCellPrefab = Prefab<UpgradeCellView>("UpgradeCell").gameObject;
         upgrade.scrollbar.numberOfSteps = 4;
+        upgrade.scrollbar.onValueChanged.AddListener(upgrade.OnValueChanged);
         Window<OfflineGainView>(ui, out vm.offlineView);
         BoostsShopView boostsShop = Window<BoostsShopView>(ui, out vm.boostsShop);
         boostsShop.shopItem = Prefab<BoostShopItemView>("BoostShopItem").gameObject;

@@ -247,12 +247,12 @@ public class ShaftDataMgr : DataInterface {
     }
 
     /// <summary>
-    /// Stores the template's item itself, not a clone, and sets its level to 1; this counts as one
-    /// unlock achievement.
+    /// Stores a clone of the template's item at level 1; this counts as one unlock achievement.
     /// </summary>
     public void UnlockShaftByIndex(MineType mineType, int index)
     {
-        var item = LShaftManager.GetShaftItem(index);
+        var item = new ShaftItem();
+        item.Clone(LShaftManager.GetShaftItem(index));
         item.level = 1;
         if (!_shaftData.ContainsKey(mineType))
             _shaftData[mineType] = new List<ShaftItem>();

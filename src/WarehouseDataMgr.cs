@@ -222,9 +222,6 @@ public class WarehouseDataMgr : DataInterface {
     private void ParseWarehouseData()
     {
         int paramCount = 4;
-        // The key is deleted before it is read, so the data string is always empty and the loop
-        // below never runs; every warehouse is rebuilt from defaults.
-        UserDefault.getInstance().DeleteKey("Player_Warehouse_Key"); 
         string data = UserDefault.getInstance().getStringForKey("Player_Warehouse_Key");
         if (!string.IsNullOrEmpty(data))
         {

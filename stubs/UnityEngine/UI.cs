@@ -156,8 +156,23 @@ namespace UnityEngine.UI
 
     public class Scrollbar : Selectable
     {
-        public float value;
+        float v;
         public int numberOfSteps;
+        public UnityEvent onValueChanged = new UnityEvent();
+
+        /// <summary>A change raises onValueChanged, as the scene's listeners expect.</summary>
+        public float value
+        {
+            get { return v; }
+            set
+            {
+                if (v != value)
+                {
+                    v = value;
+                    onValueChanged.Invoke();
+                }
+            }
+        }
     }
 
     public class CanvasScaler : MonoBehaviour
