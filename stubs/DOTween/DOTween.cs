@@ -139,11 +139,7 @@ namespace DG.Tweening
         {
             Vector3 start = target.localPosition;
             Tweener tw = new Tweener { target = target, duration = duration };
-            tw.apply = e =>
-            {
-                Vector3 v = Lerp(start, endValue, e);
-                target.localPosition = snapping ? new Vector3((float)Math.Round(v.x), (float)Math.Round(v.y), (float)Math.Round(v.z)) : v;
-            };
+            tw.apply = e => target.localPosition = Lerp(start, endValue, e);
             return Tween.Start(tw);
         }
 

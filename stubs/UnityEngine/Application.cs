@@ -77,19 +77,14 @@ namespace UnityEngine
                     Directory.CreateDirectory(Application.persistentDataPath);
                     file = Path.Combine(Application.persistentDataPath, "playerprefs.txt");
                     data = new Dictionary<string, object>();
-                    if (!File.Exists(file))
-                    {
-                        File.WriteAllText(file, "");
-                    }
                     // One line per key: type letter, key and value, tab separated and escaped.
-                    foreach (string line in File.ReadAllLines(file))
+                    foreach (string line in File.Exists(file) ? File.ReadAllLines(file) : new string[0])
                     {
                         string[] p = line.Split('\t');
                         if (p.Length == 3)
                         {
                             string v = Unescape(p[2]);
-                            data[Unescape(p[1])] = p[0] == "i" ? int.Parse(v, CultureInfo.InvariantCulture)
-                                : p[0] == "f" ? float.Parse(v, CultureInfo.InvariantCulture) : (object)v;
+                            data[Unescape(p[1])] = p[0] == "i" ? int.Parse(v, CultureInfo.InvariantCulture) : (object)v;
                         }
                     }
                 }
@@ -123,8 +118,8 @@ namespace UnityEngine
             StringBuilder sb = new StringBuilder();
             foreach (KeyValuePair<string, object> kv in Data)
             {
-                string kind = kv.Value is int ? "i" : kv.Value is float ? "f" : "s";
-                string v = kv.Value is float f ? f.ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(kv.Value, CultureInfo.InvariantCulture);
+                string kind = kv.Value is int ? "i" : "s";
+                string v = Convert.ToString(kv.Value, CultureInfo.InvariantCulture);
                 sb.Append(kind).Append('\t').Append(Escape(kv.Key)).Append('\t').Append(Escape(v)).Append('\n');
             }
             File.WriteAllText(file, sb.ToString());
@@ -132,12 +127,9 @@ namespace UnityEngine
 
         public static bool HasKey(string key) { return Data.ContainsKey(key); }
         public static void DeleteKey(string key) { Data.Remove(key); }
-        public static void DeleteAll() { Data.Clear(); }
         public static void SetInt(string key, int value) { Data[key] = value; }
-        public static void SetFloat(string key, float value) { Data[key] = value; }
         public static void SetString(string key, string value) { Data[key] = value ?? ""; }
         public static int GetInt(string key, int defaultValue = 0) { return Data.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0) { return Data.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { return Data.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
     }
 
@@ -145,7 +137,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Write("", message); }
-        public static void LogWarning(object message) { Write("Warning: ", message); }
         public static void LogError(object message) { Write("Error: ", message); }
 
         public static void LogException(Exception exception)

@@ -83,26 +83,15 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Keeps the last state played and the bools set.</summary>
+    /// <summary>Nothing is animated: playing a state or setting a parameter shows nothing.</summary>
     public class Animator : Behaviour
     {
-        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-
-        public string lastState { get; private set; }
-
         public void Play(string stateName)
         {
-            lastState = stateName;
         }
 
         public void SetBool(string name, bool value)
         {
-            bools[name] = value;
-        }
-
-        public bool GetBool(string name)
-        {
-            return bools.TryGetValue(name, out bool v) && v;
         }
     }
 

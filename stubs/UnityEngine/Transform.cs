@@ -126,12 +126,6 @@ namespace UnityEngine
             get { return Quaternion.Euler(le.x, le.y, le.z); }
             set { le = value.eulerAngles; }
         }
-
-        public Quaternion rotation
-        {
-            get { Vector3 e = eulerAngles; return Quaternion.Euler(e.x, e.y, e.z); }
-            set { eulerAngles = value.eulerAngles; }
-        }
     }
 
     /// <summary>Every transform is one; anchoredPosition is the local position's x and y.</summary>
