@@ -47,11 +47,6 @@ public class BigNumber
 
     private void Normalize()
     {
-        if (number == 0)
-        {
-            units = 1;
-            return;
-        }
         while (Math.Abs(number) >= 1000)
         {
             number /= 1000;
@@ -61,6 +56,19 @@ public class BigNumber
         {
             number *= 1000;
             units--;
+        }
+        // Working in the larger unit leaves a binary residue (1 - 0.8 is 0.19999...): rounding it
+        // off keeps the amounts the tables make exact, and may reach 1000 again.
+        number = Math.Round(number, 9);
+        if (Math.Abs(number) >= 1000)
+        {
+            number /= 1000;
+            units++;
+        }
+        if (number == 0)
+        {
+            number = 0;
+            units = 1;
         }
     }
 

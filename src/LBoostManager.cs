@@ -593,7 +593,7 @@ public class LElevatorManager
     {
         BigNumber extraction = GetLoad(item, level);
         int count = ZGameDataMgr._shaftDataMgr.GetShaftListCount(mineType);
-        double totalMovemontSpeed = GetMovemontSpeed(item);
+        double totalMovemontSpeed = GetMovemontSpeed(item, level);
         // Output is load times movement speed divided by four per shaft; a shaft count of 0
         // divides by zero and gives infinity.
         return extraction.Multiply(totalMovemontSpeed / (4 * count));

@@ -12,6 +12,7 @@ namespace Tests
         [InlineData(0.5, 1, 0.5, 1)]
         [InlineData(0, 4, 0, 1)]
         [InlineData(2500000, 2, 2.5, 4)]
+        [InlineData(999.9999999999999, 1, 1, 2)]    // rounded off to 1000
         public void NormalisesSoNumberIsBelowAThousand(double number, int units, double expectedNumber, int expectedUnits)
         {
             BigNumber n = new BigNumber(number, units);
@@ -56,6 +57,15 @@ namespace Tests
             Assert.Equal(expected, x.number, 9);
             Assert.Equal(expectedUnits, x.units);
             Assert.Equal(yBefore, y.ToString());
+        }
+
+        [Fact]
+        public void AnExactRemainderWorkedInTheLargerUnitStaysExact()
+        {
+            // 1K - 800 is worked in thousands, where 0.8 has no exact binary value.
+            BigNumber coins = new BigNumber(1, 2).Minus(new BigNumber(800, 1)).Minus(new BigNumber(100, 1));
+            Assert.Equal("100", coins.ToString());
+            Assert.True(coins.IsBiggerThan(new BigNumber(100, 1)));
         }
 
         [Fact]

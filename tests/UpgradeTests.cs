@@ -92,6 +92,22 @@ namespace Tests
         }
 
         [Fact]
+        public void TheElevatorsPromisedTransportationIsWhatTheUpgradeGives()
+        {
+            SetCoins(new BigNumber(1, 10));
+            UpgradeView view = Open(EManagerType.Elevator);
+            view.SelectIndex(0.34f);
+            UpgradeCellView row = System.Array.Find(view.content.GetComponentsInChildren<UpgradeCellView>(), r => r.pro == PropertyType.EleExtraction);
+            ElevatorItem lift = ZGameDataMgr._elevatorDataMgr.GetElevatorByID(main.area);
+            BigNumber before = LElevatorManager.GetExtraction(lift, main.area);
+            string promised = row.nextText.text;
+
+            view.UpgradeClick();
+            Assert.Equal(promised, "+" + LElevatorManager.GetExtraction(lift, main.area).Minus(before));
+            view.Close();
+        }
+
+        [Fact]
         public void TooFewCoinsTurnTheButtonOffAndThePriceRed()
         {
             SetCoins(new BigNumber(1, 1));
