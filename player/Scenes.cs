@@ -50,7 +50,11 @@ public static class Scenes
         WarehouseView warehouse = Obj("Warehouse", ui).AddComponent<WarehouseView>();
         warehouse.manager.AddComponent<ManagerView>();
         warehouse.manager.AddComponent<Canvas>();
-        warehouse.tranPrefab = Prefab<TransporterView>("Transporter").gameObject;
+        // The carried amount's label and icon show only on the way back.
+        TransporterView transporter = Prefab<TransporterView>("Transporter");
+        transporter.valueText.gameObject.SetActive(false);
+        transporter.iconImg.gameObject.SetActive(false);
+        warehouse.tranPrefab = transporter.gameObject;
         main.warehouse = warehouse.gameObject;
 
         // The windows, inactive until opened, and the top bar.
@@ -59,7 +63,9 @@ public static class Scenes
         managers.cellObject = Prefab<ManagerCellView>("ManagerCell").gameObject;
         managers.cellObject.GetComponent<ManagerCellView>().assignBtn.AddComponent<Canvas>();
         UpgradeView upgrade = Window<UpgradeView>(ui, out vm.upgradeDialog);
-        upgrade.upgradeCellPrefab = Prefab<UpgradeCellView>("UpgradeCell").gameObject;
+        // Each row's background, which the row colours.
+        upgrade.upgradeCellPrefab = Prefab<Image>("UpgradeCell").gameObject;
+        upgrade.upgradeCellPrefab.AddComponent<UpgradeCellView>();
         upgrade.scrollbar.numberOfSteps = 4;
         upgrade.scrollbar.onValueChanged.AddListener(upgrade.OnValueChanged);
         Window<OfflineGainView>(ui, out vm.offlineView);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using UnityEngine.SceneManagement;
 using Xunit;
 using static Tests.ProductionSetup;
 using static ZGameDataMgr;
@@ -119,13 +120,25 @@ namespace Tests
         [Fact]
         public void TransportersTurnTheStoreIntoCoinsTimesTheBoost()
         {
+            // The mine opened again, so that the transporters make their first trip.
+            SceneManager.LoadScene("Mine" + (int)main.area);
+            game.Step(2);
+            WarehouseView house = game.Find<WarehouseView>();
+            TransporterView first = house.tranporters.GetComponentsInChildren<TransporterView>()[0];
             _elevatorDataMgr.AddStoreNum(main.area, new BigNumber(150, 1));
             _boostMgr.adBoost.lastForSecond = 60;
             int effect = _boostMgr.GetBoostEffect();
             Assert.True(effect > 1);
             SetCoins(new BigNumber());
 
-            main.warehouse.GetComponent<WarehouseView>().WorkClick();
+            house.WorkClick();
+            // The label shows on the way back, with what the transporter carries.
+            for (int i = 0; i < 300 && !first.valueText.gameObject.activeSelf; i++)
+            {
+                game.Step(1);
+            }
+            BigNumber carried = new BigNumber(first.valueText.text);
+            Assert.True(carried.IsBiggerThanZero() && LWarehouseManager.GetLoadPerTransporter(first.warehouseInfo).IsBiggerThan(carried));
             game.Run(15);
             _boostMgr.adBoost.lastForSecond = 0;
             Assert.Equal(0, Value(_elevatorDataMgr.GetStoreNum(main.area)), 6);

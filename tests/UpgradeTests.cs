@@ -33,7 +33,10 @@ namespace Tests
             if (type == EManagerType.Shaft) main.GetFirstShaft().GetComponent<ShaftItemView>().UpgradeClick();
             if (type == EManagerType.Elevator) main.elevator.GetComponent<ElevatorView>().UpgradeClick();
             if (type == EManagerType.Warehouse) main.warehouse.GetComponent<WarehouseView>().UpgradeClick();
+            int logged = game.Output.Length;
             game.Step(1);
+            // Every row is built and coloured without an error.
+            Assert.DoesNotContain("Exception:", game.Output.Substring(logged));
             return game.Find<UpgradeView>();
         }
 
