@@ -37,6 +37,21 @@ namespace Tests
         }
 
         [Fact]
+        public void OnTheChineseVersionTheAdServiceStandsInWhileBUsVideoIsNotReady()
+        {
+            ViewManager views = game.Find<ViewManager>();
+            views.OpenADBoost();
+            AdBoostView view = views.AdBoost.GetComponent<AdBoostView>();
+            BUAdManager.isChineseVersion = true;
+            BUAdManager.isBUAdRewardedReady = false;
+            game.Step(2);
+            BUAdManager.isChineseVersion = false;
+            Assert.True(view.adBtn.interactable);
+            Assert.NotEqual(ConfigFileMgr.GetContentByKey("NoVideo"), view.adBtnText.text);
+            view.Close();
+        }
+
+        [Fact]
         public void AnAdClosedBeforeCompletingReportsOnlyTheOtherState()
         {
             BigNumber before = WatchedAds();

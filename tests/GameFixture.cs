@@ -39,6 +39,12 @@ public class GameFixture
         Scenes.Register();
         SceneManager.LoadScene("Launch");
         Step(3);
+        // The launch's time check finds no server at 127.0.0.1; its thread ends with the logged
+        // Thread.Abort before any test reads the output.
+        for (int i = 0; i < 100 && !Output.Contains("PlatformNotSupportedException"); i++)
+        {
+            System.Threading.Thread.Sleep(50);
+        }
     }
 
     /// <summary>

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Threading;
-using Daytime;
 using EasyMobile;
 using UnityEngine;
 using UnityEngine.UI;
@@ -85,41 +83,6 @@ namespace Tests
             game.Step(2);
 
             Assert.Equal(new[] { finished ? AdFinishState.ADState_RewardedAdCompleted : AdFinishState.ADState_RewardedAdSkipped }, states);
-        }
-
-        [Theory]
-        [InlineData(0, true)]
-        [InlineData(-1, true)]                       // the device's clock is behind: allowed
-        [InlineData(2, false)]                       // two days ahead of the time server
-        public void TheTimeCheckMarksAPlayerWhoseClockIsADayAhead(int daysAhead, bool honest)
-        {
-            DaytimeServer server = new DaytimeServer(() => DateTime.Now.AddDays(-daysAhead));
-            server.Start(0);
-            int port = InternetSyn.Port;
-            InternetSyn.Port = server.Port;
-            UserDefault.getInstance().DeleteKey(InternetSyn._CHANGE_DEVICE_TIME);
-            Func<int> answers = () => game.Output.Split(" InternetSyn ").Length;
-            int before = answers();
-            try
-            {
-                new InternetSyn().synTimeLegal();
-                for (int i = 0; i < 100 && answers() == before; i++)
-                {
-                    Thread.Sleep(50);
-                }
-                Assert.True(answers() > before);
-                Thread.Sleep(300);
-                // The flag is set on the main thread.
-                Assert.True(InternetSyn.isHonestPlayer());
-                game.Step(2);
-                Assert.Equal(honest, InternetSyn.isHonestPlayer());
-            }
-            finally
-            {
-                server.Stop();
-                InternetSyn.Port = port;
-                UserDefault.getInstance().DeleteKey(InternetSyn._CHANGE_DEVICE_TIME);
-            }
         }
 
         [Fact]

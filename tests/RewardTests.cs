@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Threading;
+using Daytime;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -178,6 +180,69 @@ namespace Tests
             Assert.True(ZGameDataMgr._signRewardMgr.signed);
             Assert.Equal(4, ZGameDataMgr._signRewardMgr.loginDay);
             sign.Close();
+            Prefs.setStringForKey("Player_Login_Time", DateTime.Now.ToString());
+        }
+
+        // A new run of the game as far as the launch scene's ad manager, which starts the time
+        // check; waits until the check's thread has answered and ended (on .NET its Thread.Abort
+        // logs an exception).
+        GameObject Launch()
+        {
+            int from = game.Output.Length;
+            GameObject manager = new GameObject("GalvelioAdManager");
+            manager.AddComponent<EasyMobile.GalvelioAdManager>();
+            game.Step(1);
+            for (int i = 0; i < 100; i++)
+            {
+                string output = game.Output;
+                int answer = output.IndexOf(" InternetSyn ", from);
+                if (answer >= 0 && output.IndexOf("PlatformNotSupportedException", answer) >= 0)
+                {
+                    break;
+                }
+                Thread.Sleep(50);
+            }
+            // The verdict is stored on the main thread.
+            game.Step(2);
+            return manager;
+        }
+
+        [Theory]
+        [InlineData(0, true)]
+        [InlineData(-1, true)]                       // the device's clock is behind: allowed
+        [InlineData(2, false)]                       // two days ahead of the time server
+        public void AClockADayAheadOfTheTimeServerKeepsTheRewardsAwayFromTheNextLaunch(int daysAhead, bool honest)
+        {
+            DaytimeServer server = new DaytimeServer(() => DateTime.Now.AddDays(-daysAhead));
+            server.Start();
+            int port = InternetSyn.Port;
+            InternetSyn.Port = server.Port;
+            EasyMobile.GalvelioAdManager running = EasyMobile.GalvelioAdManager.instance;
+            Prefs.DeleteKey(InternetSyn._CHANGE_DEVICE_TIME);
+            Prefs.setBoolForKey("player_cheat", false);
+            GameObject first = Launch();
+            Assert.False(Prefs.getBoolForKey("player_cheat"));
+            Assert.Equal(honest, InternetSyn.isHonestPlayer());
+
+            // The next launch, with the sign-in due, opens the mine.
+            GameObject second = Launch();
+            ZGameDataMgr._signRewardMgr = LoadSign(3, true, DateTime.Now.AddDays(-1));
+            SceneManager.LoadScene("Mine1");
+            game.Step(2);
+            ViewManager views = Views;
+            Assert.Equal(!honest, Prefs.getBoolForKey("player_cheat"));
+            Assert.Equal(honest, views.sign.activeSelf || views.offlineView.activeSelf);
+            Assert.Equal(honest, views.dialBtn.activeSelf);
+
+            views.sign.SetActive(false);
+            views.offlineView.SetActive(false);
+            UnityEngine.Object.Destroy(first);
+            UnityEngine.Object.Destroy(second);
+            EasyMobile.GalvelioAdManager.instance = running;
+            server.Stop();
+            InternetSyn.Port = port;
+            Prefs.DeleteKey(InternetSyn._CHANGE_DEVICE_TIME);
+            Prefs.setBoolForKey("player_cheat", false);
             Prefs.setStringForKey("Player_Login_Time", DateTime.Now.ToString());
         }
 

@@ -32,9 +32,15 @@ namespace EasyMobile
             Advertising.RewardedAdSkipped += OnRewardedAdSkipped;
         }
 
+        /// <summary>
+        /// Starts the device-time check; the verdict of the checks before this launch becomes
+        /// "player_cheat", which keeps the offline, sign-in and dial rewards away.
+        /// </summary>
         void Start()
         {
             AppsflyerMgr.Initialize();
+            UserDefault.getInstance().setBoolForKey("player_cheat", !InternetSyn.isHonestPlayer());
+            new InternetSyn().synTimeLegal();
             isGetDate = true;
         }
 
@@ -52,11 +58,15 @@ namespace EasyMobile
             _listener = listener;
         }
 
+        /// <summary>
+        /// Ready when ShowRewardedAd has a video to show: BU's on the Chinese version, else the
+        /// ad service's.
+        /// </summary>
         public bool isRewardedReady()
         {
-            if (BUAdManager.isChineseVersion)
+            if (BUAdManager.isChineseVersion && BUAdManager.isBUAdRewardedReady)
             {
-                return BUAdManager.isBUAdRewardedReady;
+                return true;
             }
             return Advertising.IsRewardedAdReady();
         }
