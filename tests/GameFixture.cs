@@ -39,9 +39,18 @@ public class GameFixture
         Scenes.Register();
         SceneManager.LoadScene("Launch");
         Step(3);
-        // The launch's time check finds no server at 127.0.0.1; its thread ends with the logged
-        // Thread.Abort before any test reads the output.
-        for (int i = 0; i < 100 && !Output.Contains("PlatformNotSupportedException"); i++)
+        // The launch's time check finds no server at 127.0.0.1; it ends before any test reads the
+        // output.
+        AwaitTimeCheck(0);
+    }
+
+    /// <summary>
+    /// Waits until the time check started after the output's position from has ended: on .NET its
+    /// thread's last act, Thread.Abort, logs an exception.
+    /// </summary>
+    public void AwaitTimeCheck(int from)
+    {
+        for (int i = 0; i < 100 && Output.IndexOf("PlatformNotSupportedException", from) < 0; i++)
         {
             System.Threading.Thread.Sleep(50);
         }

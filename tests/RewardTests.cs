@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Threading;
 using Daytime;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -184,24 +183,14 @@ namespace Tests
         }
 
         // A new run of the game as far as the launch scene's ad manager, which starts the time
-        // check; waits until the check's thread has answered and ended (on .NET its Thread.Abort
-        // logs an exception).
+        // check; waits until the check has ended.
         GameObject Launch()
         {
             int from = game.Output.Length;
             GameObject manager = new GameObject("GalvelioAdManager");
             manager.AddComponent<EasyMobile.GalvelioAdManager>();
             game.Step(1);
-            for (int i = 0; i < 100; i++)
-            {
-                string output = game.Output;
-                int answer = output.IndexOf(" InternetSyn ", from);
-                if (answer >= 0 && output.IndexOf("PlatformNotSupportedException", answer) >= 0)
-                {
-                    break;
-                }
-                Thread.Sleep(50);
-            }
+            game.AwaitTimeCheck(from);
             // The verdict is stored on the main thread.
             game.Step(2);
             return manager;
