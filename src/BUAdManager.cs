@@ -98,6 +98,9 @@ public class BUAdManager : MonoBehaviour
             return ; 
         }
 
+        // The SDK is created only on iOS with a Chinese system language.
+        if (buadSdk == null) return ;
+
         buadSdk.SetUserID (name);
         LoadVideo ();
     }
@@ -145,6 +148,7 @@ public class BUAdManager : MonoBehaviour
         }
 
         // Skips the language and ready checks, unlike LoadRewardedAd.
+        if (buadSdk == null) return ;
         buadSdk.LoadRewardedAd ();
     }
 

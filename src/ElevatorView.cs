@@ -55,6 +55,11 @@ public class ElevatorView : TalroDorHelper
         elevatorInfo.ChangeStoreNum += RefreshStoreText;
         elevatorInfo.ChangeLevel += RefreshLevelText;
         ZGameDataMgr._warehouseDataMgr.ChangeNum += RefreshArrow;
+        // Disabling stopped the trip's coroutines; a manager starts the next trip again.
+        if (managerInfo != null)
+        {
+            MoveToFirst();
+        }
     }
 
     void OnDisable()
@@ -63,6 +68,9 @@ public class ElevatorView : TalroDorHelper
         elevatorInfo.ChangeStoreNum -= RefreshStoreText;
         elevatorInfo.ChangeLevel -= RefreshLevelText;
         ZGameDataMgr._warehouseDataMgr.ChangeNum -= RefreshArrow;
+        // The trip's coroutines stop with the object, so it no longer counts as working.
+        working = false;
+        effect.SetActive(false);
     }
 
     void Start()

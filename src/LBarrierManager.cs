@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -35,7 +36,7 @@ public class LBarrierManager
 
             var id = int.Parse(table["id"]);
             var index = int.Parse(table["index"]);
-            var coinFloat = float.Parse(table["cost"]);
+            var coinFloat = float.Parse(table["cost"], CultureInfo.InvariantCulture);
             var coinUnits = int.Parse(table["units"]);
             var timeSecond = int.Parse(table["time"]);
             // The cost is built from the float "cost" column and the integer "units" column.

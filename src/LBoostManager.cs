@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class LBoostManager
@@ -65,7 +66,7 @@ public class LBoostManager
 
             // 解析
             string name = curData["PurcaseName"];
-            float price = float.Parse(curData["Price"]);
+            float price = float.Parse(curData["Price"], CultureInfo.InvariantCulture);
             int reward = int.Parse(curData["RewardDiamond"]);
 
             // PurcaseInfo is a struct, so each row is a fully assigned value copy added to the
@@ -284,9 +285,8 @@ public class LElevatorManager
             add = add * Math.Pow(_elevatorOverseerData.priceXBefore3, 3);
             add = add * Math.Pow(_elevatorOverseerData.priceXAfter3, count - 3);
         }
-        // Truncates to two decimals; the int cast overflows once add*100 exceeds int range, which
-        // large counts can reach.
-        add = (int)(add * 100) / 100f;
+        // Truncates to two decimals.
+        add = Math.Truncate(add * 100) / 100f;
         return price.Multiply(add);
     }
 
@@ -324,23 +324,23 @@ public class LElevatorManager
         {
             CSVDataObject curData = enumerator.Current as CSVDataObject;
             int index = int.Parse(curData["Index"]);
-            double loadingSpeed = double.Parse(curData["LoadingSpeed"]);
+            double loadingSpeed = double.Parse(curData["LoadingSpeed"], CultureInfo.InvariantCulture);
             int loadingSpeedUnits = int.Parse(curData["LoadingSpeedUnits"]);
-            float loadingSpeedXBefore20 = float.Parse(curData["LoadingSpeedXBefore20"]);
-            float loadingSpeedXAfter20 = float.Parse(curData["LoadingSpeedXAfter20"]);
+            float loadingSpeedXBefore20 = float.Parse(curData["LoadingSpeedXBefore20"], CultureInfo.InvariantCulture);
+            float loadingSpeedXAfter20 = float.Parse(curData["LoadingSpeedXAfter20"], CultureInfo.InvariantCulture);
 
-            double load = double.Parse(curData["Load"]);
+            double load = double.Parse(curData["Load"], CultureInfo.InvariantCulture);
             int loadUnits = int.Parse(curData["LoadUnits"]);
-            float loadXBefore20 = float.Parse(curData["LoadXBefore20"]);
-            float loadXAfter20 = float.Parse(curData["LoadXAfter20"]);
+            float loadXBefore20 = float.Parse(curData["LoadXBefore20"], CultureInfo.InvariantCulture);
+            float loadXAfter20 = float.Parse(curData["LoadXAfter20"], CultureInfo.InvariantCulture);
 
-            float movementSpeed = float.Parse(curData["MovementSpeed"]);
-            float movementSpeedX = float.Parse(curData["MovementSpeedX"]);
+            float movementSpeed = float.Parse(curData["MovementSpeed"], CultureInfo.InvariantCulture);
+            float movementSpeedX = float.Parse(curData["MovementSpeedX"], CultureInfo.InvariantCulture);
 
-            double updateCost = double.Parse(curData["UpdateCost"]);
+            double updateCost = double.Parse(curData["UpdateCost"], CultureInfo.InvariantCulture);
             int updateUnits = int.Parse(curData["UpdateUnits"]);
-            float updateCostXBefore20 = float.Parse(curData["UpdateCostXBefore20"]);
-            float updateCostXAfter20 = float.Parse(curData["UpdateCostXAfter20"]);
+            float updateCostXBefore20 = float.Parse(curData["UpdateCostXBefore20"], CultureInfo.InvariantCulture);
+            float updateCostXAfter20 = float.Parse(curData["UpdateCostXAfter20"], CultureInfo.InvariantCulture);
 
             BigNumber loadingSpeedBig = new BigNumber(loadingSpeed, loadingSpeedUnits);
             BigNumber loadBig = new BigNumber(load, loadUnits);
@@ -369,8 +369,8 @@ public class LElevatorManager
         {
             CSVDataObject curData = enumerator.Current as CSVDataObject;
             int level = int.Parse(curData["level"]);
-            float load = float.Parse(curData["load"]);
-            float loadingspeed = float.Parse(curData["loadingspeed"]);
+            float load = float.Parse(curData["load"], CultureInfo.InvariantCulture);
+            float loadingspeed = float.Parse(curData["loadingspeed"], CultureInfo.InvariantCulture);
 
             ElevatorIfData data = new ElevatorIfData();
             data.level = level;
@@ -397,19 +397,19 @@ public class LElevatorManager
             string price = curData["Price"];
             int priceXBefore3 = int.Parse(curData["PriceXBefore3"]);
             int priceXAfter3 = int.Parse(curData["PriceXAfter3"]);
-            float sellPriceOff = float.Parse(curData["SellPriceOff"]);
+            float sellPriceOff = float.Parse(curData["SellPriceOff"], CultureInfo.InvariantCulture);
 
-            float updatePriceLevel1 = float.Parse(curData["UpdatePriceLevel1"]);
-            float updatePriceLevel2 = float.Parse(curData["UpdatePriceLevel2"]);
-            float updatePriceLevel3 = float.Parse(curData["UpdatePriceLevel3"]);
+            float updatePriceLevel1 = float.Parse(curData["UpdatePriceLevel1"], CultureInfo.InvariantCulture);
+            float updatePriceLevel2 = float.Parse(curData["UpdatePriceLevel2"], CultureInfo.InvariantCulture);
+            float updatePriceLevel3 = float.Parse(curData["UpdatePriceLevel3"], CultureInfo.InvariantCulture);
 
-            float walkingSpeedLevel1 = float.Parse(curData["WalkingSpeedLevel1"]);
-            float walkingSpeedLevel2 = float.Parse(curData["WalkingSpeedLevel2"]);
-            float walkingSpeedLevel3 = float.Parse(curData["WalkingSpeedLevel3"]);
+            float walkingSpeedLevel1 = float.Parse(curData["WalkingSpeedLevel1"], CultureInfo.InvariantCulture);
+            float walkingSpeedLevel2 = float.Parse(curData["WalkingSpeedLevel2"], CultureInfo.InvariantCulture);
+            float walkingSpeedLevel3 = float.Parse(curData["WalkingSpeedLevel3"], CultureInfo.InvariantCulture);
 
-            float loadingSpeedLevel1 = float.Parse(curData["LoadingSpeedLevel1"]);
-            float loadingSpeedLevel2 = float.Parse(curData["LoadingSpeedLevel2"]);
-            float loadingSpeedLevel3 = float.Parse(curData["LoadingSpeedLevel3"]);
+            float loadingSpeedLevel1 = float.Parse(curData["LoadingSpeedLevel1"], CultureInfo.InvariantCulture);
+            float loadingSpeedLevel2 = float.Parse(curData["LoadingSpeedLevel2"], CultureInfo.InvariantCulture);
+            float loadingSpeedLevel3 = float.Parse(curData["LoadingSpeedLevel3"], CultureInfo.InvariantCulture);
 
             int lv1Activity = int.Parse(curData["lv1Activity"]);
             int lv2Activity = int.Parse(curData["lv2Activity"]);
@@ -718,7 +718,7 @@ public class LMineManager
 
             // 解析
             MineType type = (MineType)int.Parse(curData["MineType"]);
-            double unlockCost = double.Parse(curData["UnlockCost"]);
+            double unlockCost = double.Parse(curData["UnlockCost"], CultureInfo.InvariantCulture);
             int unlockCostUnits = int.Parse(curData["UnlockCostUnits"]);
             BigNumber cost = new BigNumber(unlockCost, unlockCostUnits);
 
@@ -748,23 +748,23 @@ public class LMineManager
             int prestige = int.Parse(curData["PrestigeReward"]);
             // 金币
             int gold_rewards = int.Parse(curData["GoldIncome"]);
-            double gold_cost = double.Parse(curData["GoldCost"]);
+            double gold_cost = double.Parse(curData["GoldCost"], CultureInfo.InvariantCulture);
             int gold_costUnits = int.Parse(curData["GoldCostUnits"]);
             // 钻石
             int Diamond_rewards = int.Parse(curData["DiamondIncome"]);
-            double Diamond_cost = double.Parse(curData["DiamondCost"]);
+            double Diamond_cost = double.Parse(curData["DiamondCost"], CultureInfo.InvariantCulture);
             int Diamond_costUnits = int.Parse(curData["DiamondCostUnits"]);
             // 红宝石
             int ruby_rewards = int.Parse(curData["RubyIncome"]);
-            double ruby_cost = double.Parse(curData["RubyCost"]);
+            double ruby_cost = double.Parse(curData["RubyCost"], CultureInfo.InvariantCulture);
             int ruby_costUnits = int.Parse(curData["RubyCostUnits"]);
             // 蓝宝石
             int sapphire_rewards = int.Parse(curData["SapphireIncome"]);
-            double sapphire_cost = double.Parse(curData["SapphireCost"]);
+            double sapphire_cost = double.Parse(curData["SapphireCost"], CultureInfo.InvariantCulture);
             int sapphire_costUnits = int.Parse(curData["SapphireCostUnits"]);
             // 水晶
             int crystal_rewards = int.Parse(curData["CrystalIncome"]);
-            double crystal_cost = double.Parse(curData["CrystalCost"]);
+            double crystal_cost = double.Parse(curData["CrystalCost"], CultureInfo.InvariantCulture);
             int crystal_costUnits = int.Parse(curData["CrystalCostUnits"]);
 
 
@@ -885,9 +885,9 @@ public class LResearchManager
             int skillpointGet = int.Parse(curData["SkillpointGet"]);
             int skillpointType = int.Parse(curData["SkillpointType"]);
             int diamondCost = int.Parse(curData["DiamondCost"]);
-            double goldCost = double.Parse(curData["GoldCost"]);
+            double goldCost = double.Parse(curData["GoldCost"], CultureInfo.InvariantCulture);
             int goldCostUnits = int.Parse(curData["GoldCostUnits"]);
-            float goldCostX = float.Parse(curData["GoldCostX"]);
+            float goldCostX = float.Parse(curData["GoldCostX"], CultureInfo.InvariantCulture);
 
             BigNumber cost = new BigNumber(goldCost, goldCostUnits);
 

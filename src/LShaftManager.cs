@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class LShaftManager
@@ -93,19 +94,19 @@ public class LShaftManager
 				CSVDataObject cSVDataObject = (CSVDataObject)enumerator.Current;
 				int num = int.Parse(cSVDataObject["Index"]);
 				int lvl = int.Parse(cSVDataObject["Level"]);
-				double num2 = double.Parse(cSVDataObject["UnlockCost"]);
+				double num2 = double.Parse(cSVDataObject["UnlockCost"], CultureInfo.InvariantCulture);
 				int units = int.Parse(cSVDataObject["UnlockUnits"]);
-				double num3 = double.Parse(cSVDataObject["UpdateCost"]);
+				double num3 = double.Parse(cSVDataObject["UpdateCost"], CultureInfo.InvariantCulture);
 				int unitsUpdate = int.Parse(cSVDataObject["UpdateCostUnits"]);
-				float updatePriceX = float.Parse(cSVDataObject["UpdatePriceX"]);
+				float updatePriceX = float.Parse(cSVDataObject["UpdatePriceX"], CultureInfo.InvariantCulture);
 				int minersBase = int.Parse(cSVDataObject["MinersBase"]);
 				int walkingSpeedBase = int.Parse(cSVDataObject["WalkingSpeedBase"]);
-				double num4 = double.Parse(cSVDataObject["MiningSpeedBase"]);
+				double num4 = double.Parse(cSVDataObject["MiningSpeedBase"], CultureInfo.InvariantCulture);
 				int miningSpeedBaseUnits = int.Parse(cSVDataObject["MiningSpeedBaseUnits"]);
-				float miningSpeedXBefore = float.Parse(cSVDataObject["MiningSpeedX"]);
-				double num5 = double.Parse(cSVDataObject["WorkerCapactiyBase"]);
+				float miningSpeedXBefore = float.Parse(cSVDataObject["MiningSpeedX"], CultureInfo.InvariantCulture);
+				double num5 = double.Parse(cSVDataObject["WorkerCapactiyBase"], CultureInfo.InvariantCulture);
 				int workerCapactiyBaseUnits = int.Parse(cSVDataObject["WorkerCapactiyBaseUnits"]);
-				float workerCapactiyBaseX = float.Parse(cSVDataObject["WorkerCapactiyBaseX"]);
+				float workerCapactiyBaseX = float.Parse(cSVDataObject["WorkerCapactiyBaseX"], CultureInfo.InvariantCulture);
 				BigNumber bigNumber = new BigNumber(num2, units);
 				BigNumber bigNumber2 = new BigNumber(num3, unitsUpdate);
 				BigNumber bigNumber3 = new BigNumber(num4, miningSpeedBaseUnits);
@@ -144,9 +145,9 @@ public class LShaftManager
 				CSVDataObject cSVDataObject = (CSVDataObject)enumerator.Current;
 				int num = int.Parse(cSVDataObject["Level"]);
 				int num2 = int.Parse(cSVDataObject["Miners"]);
-				float num3 = float.Parse(cSVDataObject["WalkingSpeed"]);
-				float num4 = float.Parse(cSVDataObject["MiningSpeed"]);
-				float num5 = float.Parse(cSVDataObject["WorkerCapacity"]);
+				float num3 = float.Parse(cSVDataObject["WalkingSpeed"], CultureInfo.InvariantCulture);
+				float num4 = float.Parse(cSVDataObject["MiningSpeed"], CultureInfo.InvariantCulture);
+				float num5 = float.Parse(cSVDataObject["WorkerCapacity"], CultureInfo.InvariantCulture);
 				MiningIfData value = default(MiningIfData);
 				value.level = num;
 				value.miners = num2;
@@ -187,16 +188,16 @@ public class LShaftManager
 				string text_price = cSVDataObject["Price"];
 				int num = int.Parse(cSVDataObject["PriceXBefore3"]);
 				int num2 = int.Parse(cSVDataObject["PriceXAfter3"]);
-				float num3 = float.Parse(cSVDataObject["SellPriceOff"]);
-				float num4 = float.Parse(cSVDataObject["UpdatePriceLevel1"]);
-				float num5 = float.Parse(cSVDataObject["UpdatePriceLevel2"]);
-				float num6 = float.Parse(cSVDataObject["UpdatePriceLevel3"]);
-				float num7 = float.Parse(cSVDataObject["WalkingSpeedLevel1"]);
-				float num8 = float.Parse(cSVDataObject["WalkingSpeedLevel2"]);
-				float num9 = float.Parse(cSVDataObject["WalkingSpeedLevel3"]);
-				float num10 = float.Parse(cSVDataObject["MiningSpeedLevel1"]);
-				float num11 = float.Parse(cSVDataObject["MiningSpeedLevel2"]);
-				float num12 = float.Parse(cSVDataObject["MiningSpeedLevel3"]);
+				float num3 = float.Parse(cSVDataObject["SellPriceOff"], CultureInfo.InvariantCulture);
+				float num4 = float.Parse(cSVDataObject["UpdatePriceLevel1"], CultureInfo.InvariantCulture);
+				float num5 = float.Parse(cSVDataObject["UpdatePriceLevel2"], CultureInfo.InvariantCulture);
+				float num6 = float.Parse(cSVDataObject["UpdatePriceLevel3"], CultureInfo.InvariantCulture);
+				float num7 = float.Parse(cSVDataObject["WalkingSpeedLevel1"], CultureInfo.InvariantCulture);
+				float num8 = float.Parse(cSVDataObject["WalkingSpeedLevel2"], CultureInfo.InvariantCulture);
+				float num9 = float.Parse(cSVDataObject["WalkingSpeedLevel3"], CultureInfo.InvariantCulture);
+				float num10 = float.Parse(cSVDataObject["MiningSpeedLevel1"], CultureInfo.InvariantCulture);
+				float num11 = float.Parse(cSVDataObject["MiningSpeedLevel2"], CultureInfo.InvariantCulture);
+				float num12 = float.Parse(cSVDataObject["MiningSpeedLevel3"], CultureInfo.InvariantCulture);
 				int num13 = int.Parse(cSVDataObject["lv1Activity"]);
 				int num14 = int.Parse(cSVDataObject["lv2Activity"]);
 				int num15 = int.Parse(cSVDataObject["lv3Activity"]);
@@ -309,8 +310,8 @@ public class LShaftManager
 			num *= Math.Pow(_overseerData.priceXBefore3, 3.0);
 			num *= Math.Pow(_overseerData.priceXAfter3, count - 3);
 		}
-		// The int cast truncates to two decimals rather than rounding, so 1.239 becomes 1.23.
-		num = (int)(num * 100.0) / 100f;
+		// Truncates to two decimals rather than rounding, so 1.239 becomes 1.23.
+		num = Math.Truncate(num * 100.0) / 100f;
 		return bigNumber.Multiply(num);
 	}
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class LWarehouseManager
@@ -93,18 +94,18 @@ public class LWarehouseManager
 			{
 				CSVDataObject cSVDataObject = (CSVDataObject)enumerator.Current;
 				int num = int.Parse(cSVDataObject["Index"]);
-				double num2 = double.Parse(cSVDataObject["LoadingSpeed"]);
+				double num2 = double.Parse(cSVDataObject["LoadingSpeed"], CultureInfo.InvariantCulture);
 				int loadingSpeedBaseUnits = int.Parse(cSVDataObject["LoadingSpeedUnits"]);
-				float loadingSpeedXBefore = float.Parse(cSVDataObject["LoadingSpeedXBefore20"]);
-				float loadingSpeedXAfter = float.Parse(cSVDataObject["LoadingSpeedXAfter20"]);
-				double num3 = double.Parse(cSVDataObject["LoadPerTransporter"]);
+				float loadingSpeedXBefore = float.Parse(cSVDataObject["LoadingSpeedXBefore20"], CultureInfo.InvariantCulture);
+				float loadingSpeedXAfter = float.Parse(cSVDataObject["LoadingSpeedXAfter20"], CultureInfo.InvariantCulture);
+				double num3 = double.Parse(cSVDataObject["LoadPerTransporter"], CultureInfo.InvariantCulture);
 				int transporterLoadUnits = int.Parse(cSVDataObject["LoadPerTransporterUnits"]);
-				float walkingSpeed = float.Parse(cSVDataObject["WalkingSpeed"]);
+				float walkingSpeed = float.Parse(cSVDataObject["WalkingSpeed"], CultureInfo.InvariantCulture);
 				int transporters = int.Parse(cSVDataObject["Transporters"]);
-				double num4 = double.Parse(cSVDataObject["UpdateCost"]);
+				double num4 = double.Parse(cSVDataObject["UpdateCost"], CultureInfo.InvariantCulture);
 				int updateUnits = int.Parse(cSVDataObject["UpdateCostUnits"]);
-				float updateCostXBefore = float.Parse(cSVDataObject["UpdateCostXBefore25"]);
-				float updateCostXAfter = float.Parse(cSVDataObject["UpdateCostXAfter25"]);
+				float updateCostXBefore = float.Parse(cSVDataObject["UpdateCostXBefore25"], CultureInfo.InvariantCulture);
+				float updateCostXAfter = float.Parse(cSVDataObject["UpdateCostXAfter25"], CultureInfo.InvariantCulture);
 				BigNumber loadingSpeedBase = new BigNumber(num2, loadingSpeedBaseUnits);
 				BigNumber transporterLoadBase = new BigNumber(num3, transporterLoadUnits);
 				BigNumber bigNumber = new BigNumber(num4, updateUnits);
@@ -139,8 +140,8 @@ public class LWarehouseManager
 			{
 				CSVDataObject cSVDataObject = (CSVDataObject)enumerator.Current;
 				int num = int.Parse(cSVDataObject["Level"]);
-				float num2 = float.Parse(cSVDataObject["loadpertransporter"]);
-				float num3 = float.Parse(cSVDataObject["loadingspeed"]);
+				float num2 = float.Parse(cSVDataObject["loadpertransporter"], CultureInfo.InvariantCulture);
+				float num3 = float.Parse(cSVDataObject["loadingspeed"], CultureInfo.InvariantCulture);
 				int num4 = int.Parse(cSVDataObject["transporters"]);
 				WarehouseIfData value = default(WarehouseIfData);
 				value.level = num;
@@ -180,16 +181,16 @@ public class LWarehouseManager
 				string text_price = cSVDataObject["Price"];
 				int num = int.Parse(cSVDataObject["PriceXBefore3"]);
 				int num2 = int.Parse(cSVDataObject["PriceXAfter3"]);
-				float num3 = float.Parse(cSVDataObject["SellPriceOff"]);
-				float num4 = float.Parse(cSVDataObject["UpdatePriceLevel1"]);
-				float num5 = float.Parse(cSVDataObject["UpdatePriceLevel2"]);
-				float num6 = float.Parse(cSVDataObject["UpdatePriceLevel3"]);
-				float num7 = float.Parse(cSVDataObject["WalkingSpeedLevel1"]);
-				float num8 = float.Parse(cSVDataObject["WalkingSpeedLevel2"]);
-				float num9 = float.Parse(cSVDataObject["WalkingSpeedLevel3"]);
-				float num10 = float.Parse(cSVDataObject["LoadingSpeedLevel1"]);
-				float num11 = float.Parse(cSVDataObject["LoadingSpeedLevel2"]);
-				float num12 = float.Parse(cSVDataObject["LoadingSpeedLevel3"]);
+				float num3 = float.Parse(cSVDataObject["SellPriceOff"], CultureInfo.InvariantCulture);
+				float num4 = float.Parse(cSVDataObject["UpdatePriceLevel1"], CultureInfo.InvariantCulture);
+				float num5 = float.Parse(cSVDataObject["UpdatePriceLevel2"], CultureInfo.InvariantCulture);
+				float num6 = float.Parse(cSVDataObject["UpdatePriceLevel3"], CultureInfo.InvariantCulture);
+				float num7 = float.Parse(cSVDataObject["WalkingSpeedLevel1"], CultureInfo.InvariantCulture);
+				float num8 = float.Parse(cSVDataObject["WalkingSpeedLevel2"], CultureInfo.InvariantCulture);
+				float num9 = float.Parse(cSVDataObject["WalkingSpeedLevel3"], CultureInfo.InvariantCulture);
+				float num10 = float.Parse(cSVDataObject["LoadingSpeedLevel1"], CultureInfo.InvariantCulture);
+				float num11 = float.Parse(cSVDataObject["LoadingSpeedLevel2"], CultureInfo.InvariantCulture);
+				float num12 = float.Parse(cSVDataObject["LoadingSpeedLevel3"], CultureInfo.InvariantCulture);
 				int num13 = int.Parse(cSVDataObject["lv1Activity"]);
 				int num14 = int.Parse(cSVDataObject["lv2Activity"]);
 				int num15 = int.Parse(cSVDataObject["lv3Activity"]);

@@ -72,7 +72,7 @@ public class ManagerView : TalroDorHelper
             skeleton.AnimationState.SetAnimation(0, "daiji", true);
         }
     }
-    private void OnDisable()
+    private void OnDestroy()
     {
         RemoveEvent();
     }
@@ -173,9 +173,10 @@ public class ManagerView : TalroDorHelper
                     break;
             }
             // Reloads the skeleton for the current manager; Initialize(true) rebuilds it with the
-            // new data asset.
+            // new data asset and a new animation state, which needs the Complete handler again.
             skeleton.skeletonDataAsset = Resources.Load<SkeletonDataAsset>("Spine/xizhuang" + mapping[titleStr] + "_SkeletonData");
             skeleton.Initialize(true);
+            skeleton.AnimationState.Complete += AnimationComplete;
             string iconBufKind = "";
             switch (managerInfo._bufKind)
             {

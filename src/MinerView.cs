@@ -31,6 +31,20 @@ public class MinerView : TalroDorHelper
        
     }
 
+    void OnEnable()
+    {
+        // Disabling stopped the cycle's coroutines; a manager starts the next cycle again.
+        if (managerInfo != null)
+        {
+            MoveToWork();
+        }
+    }
+
+    void OnDisable()
+    {
+        working = false;
+    }
+
     public void MoveToWork(bool delay = false)
     {
         if (!working)

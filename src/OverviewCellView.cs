@@ -39,8 +39,8 @@ public class OverviewCellView : TalroDorHelper {
 	}
 
 	/// <summary>
-	/// Subscribed once in Start but removed in OnDisable, so a cell that is disabled and re-enabled
-	/// stops getting status changes.
+	/// Subscribed once in Start and removed in OnDestroy, so a cell that is disabled and re-enabled
+	/// keeps getting status changes.
 	/// </summary>
 	private void AddEvent() {
 		if (managerInfo != null) {
@@ -54,7 +54,7 @@ public class OverviewCellView : TalroDorHelper {
 		}
 	}
 
-	void OnDisable() {
+	void OnDestroy() {
 		RemoveEvent();
 	}
 

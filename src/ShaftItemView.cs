@@ -61,7 +61,8 @@ public class ShaftItemView : TalroDorHelper {
 		RefreshArrow();
 	}
 
-	void OnDisable() {
+	// Start subscribes once, so the handlers stay while the view is disabled and go with it.
+	void OnDestroy() {
 		shaftData.ChangeNum -= RefreshValueText;
 		shaftData.ChangeLevel -= RefresView;
 		ZGameDataMgr._warehouseDataMgr.ChangeNum -= RefreshArrow;

@@ -42,11 +42,13 @@ public class TextPic : Text
 
         m_ImagesVertexIndex.Clear();
 
-        // Example: a tag at index 5 of length 16 ends at character 20, giving 20 × 4 + 3 = 83.
+        // The vertex stream holds two triangles, six vertices, per character, and the fourth corner
+        // comes fifth. Example: a tag at index 5 of length 16 ends at character 20, giving
+        // 20 × 6 + 4 = 124.
         foreach (Match match in s_Regex.Matches(text))
         {
             //获取一个文字中的四个顶点索引
-            var index = (match.Index + match.Length - 1) * 4 + 3;
+            var index = (match.Index + match.Length - 1) * 6 + 4;
             //加到List中，因为顶点数据是从mesh中获得的，是一个list储存的数据
             m_ImagesVertexIndex.Add(index); 
 

@@ -51,6 +51,22 @@ namespace Tests
             view.Close();
         }
 
+        /// <summary>
+        /// BU's SDK is made only on iOS with a Chinese system language: elsewhere setting the user
+        /// and loading a video, as the retry after a failed load does, do nothing.
+        /// </summary>
+        [Fact]
+        public void WithoutBUsSDKSettingTheUserAndLoadingAVideoDoNothing()
+        {
+            Assert.Null(Record.Exception(() => BUAdManager.SetUserID("player")));
+            BUAdManager.isChineseVersion = true;
+            BUAdManager.isBUAdRewardedReady = false;
+            System.Exception loading = Record.Exception(() => BUAdManager.LoadRewardedAd());
+            BUAdManager.isChineseVersion = false;
+            Assert.Null(loading);
+            Assert.False(BUAdManager.isBUAdRewardedReady);
+        }
+
         [Fact]
         public void AnAdClosedBeforeCompletingReportsOnlyTheOtherState()
         {

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Runtime.CompilerServices;
 using System.Text;
@@ -22,11 +23,13 @@ public class GameFixture
     static readonly StringBuilder output = new StringBuilder();
 
     /// <summary>
-    /// Saves go to a fresh folder, and the console is also kept for the tests to read.
+    /// Saves go to a fresh folder, and the console is also kept for the tests to read. The game
+    /// runs as on a device whose culture writes decimals with a comma.
     /// </summary>
     [ModuleInitializer]
     internal static void Init()
     {
+        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dir);
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);

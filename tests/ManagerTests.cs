@@ -142,6 +142,17 @@ namespace Tests
             list.Close();
         }
 
+        /// <summary>
+        /// Past three hires each costs the after factor more: the 17th costs 100 x 2^3 x 3^14.
+        /// </summary>
+        [Theory]
+        [InlineData(S)]
+        [InlineData(E)]
+        public void HirePricesGrowPastTheIntegerRange(EManagerType t)
+        {
+            Assert.Equal("3.82B", (t == S ? LShaftManager.GetHireManagerCost(17) : LElevatorManager.GetHireManagerCost(17)).ToString());
+        }
+
         [Fact]
         public void HiringWithTooFewCoinsHiresNobody()
         {
@@ -317,6 +328,21 @@ namespace Tests
             Assert.Equal(EManagerStatus.Idle, m._status);
             Assert.True(Portrait(t).buffBtn.activeSelf);
             upgrade.Close();
+        }
+
+        /// <summary>
+        /// A portrait made for its manager waves once, then idles again.
+        /// </summary>
+        [Fact]
+        public void AnAssignedManagerWavesAndGoesBackToIdling()
+        {
+            HireAndAssign(E, EManagerBufKind.LoadingSpeed);
+            ManagerView portrait = Portrait(E);
+            portrait.SetAnimation();
+            game.Run(1.5f);
+            object current = typeof(Spine.AnimationState).GetField("current", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .GetValue(portrait.skeleton.AnimationState);
+            Assert.Equal("daiji", current.ToString());
         }
 
         [Fact]

@@ -94,6 +94,10 @@ namespace Tests
             game.Run(1.5f);
             Assert.All(miners, m => Assert.True(m.working && m.transform.localPosition.x > 0));
             Assert.Equal("0", shaft.coinValueText.text);
+            // Hidden on the way and shown again, the shaft takes a tap and shows what comes in.
+            shaft.gameObject.SetActive(false);
+            shaft.gameObject.SetActive(true);
+            shaft.Click();
             game.Run(10);
             Assert.All(miners, m => Assert.False(m.working));
             Assert.Equal(Value(LShaftManager.GetWorkerCapacity(shaft.shaftData)) * miners.Length, Value(shaft.shaftData.collect), 6);
@@ -110,6 +114,10 @@ namespace Tests
             elevator.Click();
             game.Step(2);
             Assert.NotEqual(0f, elevator.elevator.transform.localPosition.y);
+            // Hidden on the way and shown again, the elevator takes a tap.
+            main.elevator.SetActive(false);
+            main.elevator.SetActive(true);
+            elevator.Click();
             game.Run(25);
             BigNumber store = _elevatorDataMgr.GetStoreNum(main.area);
             Assert.Equal(0, Value(shaft.collect), 6);

@@ -41,7 +41,7 @@ namespace Tests
             (c._status, c._timeLeftSec) = (EManagerStatus.InEffect, 17);
 
             ZGameDataMgr.SaveData();
-            Assert.Equal("123.45===3", prefs.getStringForKey("Player_Game_Coin"));
+            Assert.Equal(123.45 + "===3", prefs.getStringForKey("Player_Game_Coin"));
             Assert.StartsWith("1===100000===" + shaft.level + "===42===1", prefs.getStringForKey("Player_Shaft_Key"));
             Assert.Contains($"5==={(int)a._bufKind}==={(int)a._title}==={a._name}===", prefs.getStringForKey("Player_Shaft_Manager_Key"));
 

@@ -29,7 +29,8 @@ namespace Tests
                 items[i] = content.GetChild(i).GetComponent<DiamondItemView>();
             }
             Assert.Equal(new[] { "300", "800", "1700", "3600", "9500", "23000" }, Array.ConvertAll(items, d => d.valueText.text));
-            Assert.Equal(new[] { "$0.99", "$1.99", "$3.99", "$7.99", "$19.99", "$49.99" }, Array.ConvertAll(items, d => d.priceText.text));
+            // Written as the device writes decimals.
+            Assert.Equal(Array.ConvertAll(new[] { 0.99f, 1.99f, 3.99f, 7.99f, 19.99f, 49.99f }, p => "$" + p), Array.ConvertAll(items, d => d.priceText.text));
 
             int before = ZGameDataMgr._warehouseDataMgr.gameMoney;
             items[1].Buy();

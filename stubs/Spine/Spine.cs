@@ -66,15 +66,15 @@ namespace Spine.Unity
         public SkeletonDataAsset skeletonDataAsset;
         public float timeScale = 1;
 
-        public Spine.AnimationState AnimationState { get; } = new Spine.AnimationState();
+        public Spine.AnimationState AnimationState { get; private set; } = new Spine.AnimationState();
         public Spine.Skeleton Skeleton { get; } = new Spine.Skeleton();
 
-        /// <summary>Rebuilds the skeleton from skeletonDataAsset: the current animation is dropped; listeners stay.</summary>
+        /// <summary>Rebuilds the skeleton from skeletonDataAsset with a new animation state: no animation, no listeners.</summary>
         public void Initialize(bool overwrite)
         {
             if (overwrite)
             {
-                AnimationState.current = null;
+                AnimationState = new Spine.AnimationState();
             }
         }
 

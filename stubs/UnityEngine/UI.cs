@@ -215,11 +215,14 @@ namespace UnityEngine.UI
             this.verts.AddRange(verts);
         }
 
-        /// <summary>The vertices four per quad, in order.</summary>
+        /// <summary>As Unity's: a triangle list, six vertices per quad (corners 0, 1, 2, 2, 3, 0).</summary>
         public void GetUIVertexStream(List<UIVertex> stream)
         {
             stream.Clear();
-            stream.AddRange(verts);
+            for (int i = 0; i + 3 < verts.Count; i += 4)
+            {
+                stream.AddRange(new[] { verts[i], verts[i + 1], verts[i + 2], verts[i + 2], verts[i + 3], verts[i] });
+            }
         }
     }
 }
