@@ -43,6 +43,7 @@ public class ElevatorView : TalroDorHelper
 
     private ElevatorItem elevatorInfo;
     private ManagerItem managerInfo;
+    private Sprite goldSprite;
 
     private EManagerStatus curStatus = EManagerStatus.Idle;
 
@@ -316,8 +317,12 @@ public class ElevatorView : TalroDorHelper
                 }
 
                 Texture2D t2d = Resources.Load("Icon/" + iconName) as Texture2D;
-                Sprite sprite = Sprite.Create(t2d, new Rect(0, 0, t2d.width, t2d.height), new Vector2(0.5f, 0.5f));
-                gold.GetComponent<Image>().sprite = sprite;
+                if (goldSprite != null)
+                {
+                    Destroy(goldSprite);
+                }
+                goldSprite = Sprite.Create(t2d, new Rect(0, 0, t2d.width, t2d.height), new Vector2(0.5f, 0.5f));
+                gold.GetComponent<Image>().sprite = goldSprite;
             }
         }
     }

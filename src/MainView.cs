@@ -203,6 +203,7 @@ public class MainView:TalroDorHelper
         if (shaftList.Count >= 30)
         {            
             lockShaft.SetActive(false);
+            barrier.SetActive(false);
         }
         else
         {

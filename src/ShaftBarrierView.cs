@@ -25,7 +25,9 @@ public class ShaftBarrierView : TalroDorHelper {
 
 	void OnDisable() {
 		ZGameDataMgr._warehouseDataMgr.ChangeNum -= RefreshView;
-		barrierInfo.handler -= new BarrierStatusHandler(ChangeState);
+		if (barrierInfo != null) {
+			barrierInfo.handler -= new BarrierStatusHandler(ChangeState);
+		}
 	}
 
 	// Use this for initialization

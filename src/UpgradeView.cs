@@ -43,6 +43,7 @@ public class UpgradeView : TalroDorHelper
 	private ManagerItem manager;
 	private EManagerStatus curStatus;
 	private int maxLevel;
+	private Sprite headSprite;
 
 	private void Start()
 	{
@@ -77,7 +78,7 @@ public class UpgradeView : TalroDorHelper
 	private void Update()
 	{
 		// Only a manager with an upgrade-cost buff affects this panel. A status change recomputes
-		// the cost, resetting the preview to one level.
+		// the cost for the scrollbar's step.
 		if (this.manager != null && this.manager._bufKind == EManagerBufKind.UpgradeCost)
 		{
 			if (this.manager._status == EManagerStatus.InEffect)
@@ -93,7 +94,8 @@ public class UpgradeView : TalroDorHelper
 			if (this.curStatus != this.manager._status)
 			{
 				this.curStatus = this.manager._status;
-				this.RefreshView(1);
+				this.index = -1;
+				this.OnValueChanged();
 			}
 		}
 	}
@@ -230,8 +232,12 @@ public class UpgradeView : TalroDorHelper
 			path = "Icon/icon_manager_Medium_male";
 		}
 		Texture2D texture2D = Resources.Load(path) as Texture2D;
-		Sprite sprite = Sprite.Create(texture2D, new Rect(0f, 0f, (float)texture2D.width, (float)texture2D.height), new Vector2(0.5f, 0.5f));
-		this.head.sprite = sprite;
+		if (this.headSprite != null)
+		{
+			UnityEngine.Object.Destroy(this.headSprite);
+		}
+		this.headSprite = Sprite.Create(texture2D, new Rect(0f, 0f, (float)texture2D.width, (float)texture2D.height), new Vector2(0.5f, 0.5f));
+		this.head.sprite = this.headSprite;
 		// The discount applies after the total cost, so the factor scales all levels at once.
 		this.cost = this.cost.Multiply(this.discount);
 		this.addLevel = level;
@@ -296,17 +302,17 @@ public class UpgradeView : TalroDorHelper
 			int level = 1;
 			if (this.managerType == EManagerType.Warehouse)
 			{
-				// After buying, the maximum is recomputed with factor 1, while OnValueChanged
-				// passes the current discount.
-				level = LWarehouseManager.GetMaxLevel(this.warehouseInfo, 1f);
+				// After buying, the maximum is recomputed at the current discount, as in
+				// OnValueChanged.
+				level = LWarehouseManager.GetMaxLevel(this.warehouseInfo, this.discount);
 			}
 			else if (this.managerType == EManagerType.Elevator)
 			{
-				level = LElevatorManager.GetMaxLevel(this.elevatorInfo, 1f);
+				level = LElevatorManager.GetMaxLevel(this.elevatorInfo, this.discount);
 			}
 			else if (this.managerType == EManagerType.Shaft)
 			{
-				level = LShaftManager.GetMaxLevel(this.shaftInfo, 1f);
+				level = LShaftManager.GetMaxLevel(this.shaftInfo, this.discount);
 			}
 			this.RefreshView(level);
 		}

@@ -166,6 +166,9 @@ public class WarehouseView : TalroDorHelper
         {
             tran.GetComponent<TransporterView>().RefreshManager();
         }
+        // A new or removed manager brings no discount until Update finds an upgrade-cost boost.
+        discount = 1;
+        RefreshArrow();
     }
 
 
