@@ -92,27 +92,27 @@ public class LShaftManager
 			while (enumerator.MoveNext())
 			{
 				CSVDataObject cSVDataObject = (CSVDataObject)enumerator.Current;
-				int num = int.Parse(cSVDataObject["Index"]);
+				int index = int.Parse(cSVDataObject["Index"]);
 				int lvl = int.Parse(cSVDataObject["Level"]);
-				double num2 = double.Parse(cSVDataObject["UnlockCost"], CultureInfo.InvariantCulture);
+				double unlockCost = double.Parse(cSVDataObject["UnlockCost"], CultureInfo.InvariantCulture);
 				int units = int.Parse(cSVDataObject["UnlockUnits"]);
-				double num3 = double.Parse(cSVDataObject["UpdateCost"], CultureInfo.InvariantCulture);
+				double updateCost = double.Parse(cSVDataObject["UpdateCost"], CultureInfo.InvariantCulture);
 				int unitsUpdate = int.Parse(cSVDataObject["UpdateCostUnits"]);
 				float updatePriceX = float.Parse(cSVDataObject["UpdatePriceX"], CultureInfo.InvariantCulture);
 				int minersBase = int.Parse(cSVDataObject["MinersBase"]);
 				int walkingSpeedBase = int.Parse(cSVDataObject["WalkingSpeedBase"]);
-				double num4 = double.Parse(cSVDataObject["MiningSpeedBase"], CultureInfo.InvariantCulture);
+				double miningSpeedBase = double.Parse(cSVDataObject["MiningSpeedBase"], CultureInfo.InvariantCulture);
 				int miningSpeedBaseUnits = int.Parse(cSVDataObject["MiningSpeedBaseUnits"]);
 				float miningSpeedXBefore = float.Parse(cSVDataObject["MiningSpeedX"], CultureInfo.InvariantCulture);
-				double num5 = double.Parse(cSVDataObject["WorkerCapactiyBase"], CultureInfo.InvariantCulture);
+				double workerCapactiyBase = double.Parse(cSVDataObject["WorkerCapactiyBase"], CultureInfo.InvariantCulture);
 				int workerCapactiyBaseUnits = int.Parse(cSVDataObject["WorkerCapactiyBaseUnits"]);
 				float workerCapactiyBaseX = float.Parse(cSVDataObject["WorkerCapactiyBaseX"], CultureInfo.InvariantCulture);
-				BigNumber bigNumber = new BigNumber(num2, units);
-				BigNumber bigNumber2 = new BigNumber(num3, unitsUpdate);
-				BigNumber bigNumber3 = new BigNumber(num4, miningSpeedBaseUnits);
-				BigNumber bigNumber4 = new BigNumber(num5, workerCapactiyBaseUnits);
-				ShaftItem value = new ShaftItem(num, lvl, bigNumber, bigNumber2, updatePriceX, minersBase, walkingSpeedBase, bigNumber3, miningSpeedXBefore, bigNumber4, workerCapactiyBaseX);
-				_shaftItemData.Add(num, value);
+				BigNumber unlockCostBig = new BigNumber(unlockCost, units);
+				BigNumber updateCostBig = new BigNumber(updateCost, unitsUpdate);
+				BigNumber miningSpeedBaseBig = new BigNumber(miningSpeedBase, miningSpeedBaseUnits);
+				BigNumber workerCapactiyBaseBig = new BigNumber(workerCapactiyBase, workerCapactiyBaseUnits);
+				ShaftItem item = new ShaftItem(index, lvl, unlockCostBig, updateCostBig, updatePriceX, minersBase, walkingSpeedBase, miningSpeedBaseBig, miningSpeedXBefore, workerCapactiyBaseBig, workerCapactiyBaseX);
+				_shaftItemData.Add(index, item);
 			}
 		}
 		finally
@@ -143,19 +143,19 @@ public class LShaftManager
 			while (enumerator.MoveNext())
 			{
 				CSVDataObject cSVDataObject = (CSVDataObject)enumerator.Current;
-				int num = int.Parse(cSVDataObject["Level"]);
-				int num2 = int.Parse(cSVDataObject["Miners"]);
-				float num3 = float.Parse(cSVDataObject["WalkingSpeed"], CultureInfo.InvariantCulture);
-				float num4 = float.Parse(cSVDataObject["MiningSpeed"], CultureInfo.InvariantCulture);
-				float num5 = float.Parse(cSVDataObject["WorkerCapacity"], CultureInfo.InvariantCulture);
-				MiningIfData value = default(MiningIfData);
-				value.level = num;
-				value.miners = num2;
-				value.walkingSpeed = num3;
-				value.miningSpeed = num4;
-				value.workerCapacity = num5;
+				int level = int.Parse(cSVDataObject["Level"]);
+				int miners = int.Parse(cSVDataObject["Miners"]);
+				float walkingSpeed = float.Parse(cSVDataObject["WalkingSpeed"], CultureInfo.InvariantCulture);
+				float miningSpeed = float.Parse(cSVDataObject["MiningSpeed"], CultureInfo.InvariantCulture);
+				float workerCapacity = float.Parse(cSVDataObject["WorkerCapacity"], CultureInfo.InvariantCulture);
+				MiningIfData data = default(MiningIfData);
+				data.level = level;
+				data.miners = miners;
+				data.walkingSpeed = walkingSpeed;
+				data.miningSpeed = miningSpeed;
+				data.workerCapacity = workerCapacity;
 				// A repeated Level throws here and leaves the remaining rows unloaded.
-				_miningIfDatas.Add(num, value);
+				_miningIfDatas.Add(level, data);
 			}
 		}
 		finally
@@ -186,37 +186,37 @@ public class LShaftManager
 			{
 				CSVDataObject cSVDataObject = (CSVDataObject)enumerator.Current;
 				string text_price = cSVDataObject["Price"];
-				int num = int.Parse(cSVDataObject["PriceXBefore3"]);
-				int num2 = int.Parse(cSVDataObject["PriceXAfter3"]);
-				float num3 = float.Parse(cSVDataObject["SellPriceOff"], CultureInfo.InvariantCulture);
-				float num4 = float.Parse(cSVDataObject["UpdatePriceLevel1"], CultureInfo.InvariantCulture);
-				float num5 = float.Parse(cSVDataObject["UpdatePriceLevel2"], CultureInfo.InvariantCulture);
-				float num6 = float.Parse(cSVDataObject["UpdatePriceLevel3"], CultureInfo.InvariantCulture);
-				float num7 = float.Parse(cSVDataObject["WalkingSpeedLevel1"], CultureInfo.InvariantCulture);
-				float num8 = float.Parse(cSVDataObject["WalkingSpeedLevel2"], CultureInfo.InvariantCulture);
-				float num9 = float.Parse(cSVDataObject["WalkingSpeedLevel3"], CultureInfo.InvariantCulture);
-				float num10 = float.Parse(cSVDataObject["MiningSpeedLevel1"], CultureInfo.InvariantCulture);
-				float num11 = float.Parse(cSVDataObject["MiningSpeedLevel2"], CultureInfo.InvariantCulture);
-				float num12 = float.Parse(cSVDataObject["MiningSpeedLevel3"], CultureInfo.InvariantCulture);
-				int num13 = int.Parse(cSVDataObject["lv1Activity"]);
-				int num14 = int.Parse(cSVDataObject["lv2Activity"]);
-				int num15 = int.Parse(cSVDataObject["lv3Activity"]);
+				int priceXBefore3 = int.Parse(cSVDataObject["PriceXBefore3"]);
+				int priceXAfter3 = int.Parse(cSVDataObject["PriceXAfter3"]);
+				float sellPriceOff = float.Parse(cSVDataObject["SellPriceOff"], CultureInfo.InvariantCulture);
+				float updatePriceLevel1 = float.Parse(cSVDataObject["UpdatePriceLevel1"], CultureInfo.InvariantCulture);
+				float updatePriceLevel2 = float.Parse(cSVDataObject["UpdatePriceLevel2"], CultureInfo.InvariantCulture);
+				float updatePriceLevel3 = float.Parse(cSVDataObject["UpdatePriceLevel3"], CultureInfo.InvariantCulture);
+				float walkingSpeedLevel1 = float.Parse(cSVDataObject["WalkingSpeedLevel1"], CultureInfo.InvariantCulture);
+				float walkingSpeedLevel2 = float.Parse(cSVDataObject["WalkingSpeedLevel2"], CultureInfo.InvariantCulture);
+				float walkingSpeedLevel3 = float.Parse(cSVDataObject["WalkingSpeedLevel3"], CultureInfo.InvariantCulture);
+				float miningSpeedLevel1 = float.Parse(cSVDataObject["MiningSpeedLevel1"], CultureInfo.InvariantCulture);
+				float miningSpeedLevel2 = float.Parse(cSVDataObject["MiningSpeedLevel2"], CultureInfo.InvariantCulture);
+				float miningSpeedLevel3 = float.Parse(cSVDataObject["MiningSpeedLevel3"], CultureInfo.InvariantCulture);
+				int lv1Activity = int.Parse(cSVDataObject["lv1Activity"]);
+				int lv2Activity = int.Parse(cSVDataObject["lv2Activity"]);
+				int lv3Activity = int.Parse(cSVDataObject["lv3Activity"]);
 				_overseerData.price = new BigNumber(text_price);
-				_overseerData.priceXBefore3 = num;
-				_overseerData.priceXAfter3 = num2;
-				_overseerData.sellOff = num3;
-				_overseerData.updatePrice1 = num4;
-				_overseerData.updatePrice2 = num5;
-				_overseerData.updatePrice3 = num6;
-				_overseerData.walkingSpeed1 = num7;
-				_overseerData.walkingSpeed2 = num8;
-				_overseerData.walkingSpeed3 = num9;
-				_overseerData.miningSpeed1 = num10;
-				_overseerData.miningSpeed2 = num11;
-				_overseerData.miningSpeed3 = num12;
-				_overseerData.effectTime1 = num13;
-				_overseerData.effectTime2 = num14;
-				_overseerData.effectTime3 = num15;
+				_overseerData.priceXBefore3 = priceXBefore3;
+				_overseerData.priceXAfter3 = priceXAfter3;
+				_overseerData.sellOff = sellPriceOff;
+				_overseerData.updatePrice1 = updatePriceLevel1;
+				_overseerData.updatePrice2 = updatePriceLevel2;
+				_overseerData.updatePrice3 = updatePriceLevel3;
+				_overseerData.walkingSpeed1 = walkingSpeedLevel1;
+				_overseerData.walkingSpeed2 = walkingSpeedLevel2;
+				_overseerData.walkingSpeed3 = walkingSpeedLevel3;
+				_overseerData.miningSpeed1 = miningSpeedLevel1;
+				_overseerData.miningSpeed2 = miningSpeedLevel2;
+				_overseerData.miningSpeed3 = miningSpeedLevel3;
+				_overseerData.effectTime1 = lv1Activity;
+				_overseerData.effectTime2 = lv2Activity;
+				_overseerData.effectTime3 = lv3Activity;
 			}
 		}
 		finally
@@ -299,20 +299,20 @@ public class LShaftManager
 	public static BigNumber GetHireManagerCost(int count)
 	{
 		new BigNumber(1.0, 1);
-		double num = 1.0;
-		BigNumber bigNumber = _overseerData.price;
+		double coefficient = 1.0;
+		BigNumber price = _overseerData.price;
 		if (count <= 3)
 		{
-			num *= Math.Pow(_overseerData.priceXBefore3, count);
+			coefficient *= Math.Pow(_overseerData.priceXBefore3, count);
 		}
 		else
 		{
-			num *= Math.Pow(_overseerData.priceXBefore3, 3.0);
-			num *= Math.Pow(_overseerData.priceXAfter3, count - 3);
+			coefficient *= Math.Pow(_overseerData.priceXBefore3, 3.0);
+			coefficient *= Math.Pow(_overseerData.priceXAfter3, count - 3);
 		}
 		// Truncates to two decimals rather than rounding, so 1.239 becomes 1.23.
-		num = Math.Truncate(num * 100.0) / 100f;
-		return bigNumber.Multiply(num);
+		coefficient = Math.Truncate(coefficient * 100.0) / 100f;
+		return price.Multiply(coefficient);
 	}
 
 	/// <summary>
@@ -345,17 +345,17 @@ public class LShaftManager
 	/// </summary>
 	public static int GetMiners(ShaftItem item, int level)
 	{
-		int num = item.minersBase;
-		foreach (MiningIfData value in _miningIfDatas.Values)
+		int miners = item.minersBase;
+		foreach (MiningIfData data in _miningIfDatas.Values)
 		{
-			if (level >= value.level)
+			if (level >= data.level)
 			{
-				num = value.miners;
+				miners = data.miners;
 				continue;
 			}
 			break;
 		}
-		return num;
+		return miners;
 	}
 
 	public static int GetMiners(ShaftItem item)
@@ -365,17 +365,17 @@ public class LShaftManager
 
 	public static float GetWalkingSpeed(ShaftItem item, int level)
 	{
-		float num = item.walkingSpeedBase;
-		foreach (MiningIfData value in _miningIfDatas.Values)
+		float walkingSpeed = item.walkingSpeedBase;
+		foreach (MiningIfData data in _miningIfDatas.Values)
 		{
-			if (level >= value.level)
+			if (level >= data.level)
 			{
-				num = value.walkingSpeed;
+				walkingSpeed = data.walkingSpeed;
 				continue;
 			}
 			break;
 		}
-		return num;
+		return walkingSpeed;
 	}
 
 	public static float GetWalkingSpeed(ShaftItem item)
@@ -390,26 +390,26 @@ public class LShaftManager
 	/// </summary>
 	public static BigNumber GetMiningSpeed(ShaftItem item, int level)
 	{
-		BigNumber bigNumber = new BigNumber();
-		bigNumber.SetNumber(item.miningSpeedBase);
-		double num = 1.0;
-		int num2 = 0;
-		foreach (MiningIfData value in _miningIfDatas.Values)
+		BigNumber miningSpeed = new BigNumber();
+		miningSpeed.SetNumber(item.miningSpeedBase);
+		double coefficient = 1.0;
+		int levelCount = 0;
+		foreach (MiningIfData data in _miningIfDatas.Values)
 		{
-			if (level >= value.level)
+			if (level >= data.level)
 			{
-				num2++;
-				num *= value.miningSpeed;
+				levelCount++;
+				coefficient *= data.miningSpeed;
 				continue;
 			}
 			break;
 		}
 		// Level 1 with no rows reached gives an exponent of 0, so the base speed applies
 		// unchanged.
-		num *= Math.Pow(item.miningSpeedX, level - 1 - num2);
+		coefficient *= Math.Pow(item.miningSpeedX, level - 1 - levelCount);
 		// The multiplier is rounded to two decimals before it is applied to the BigNumber.
-		num = Math.Round(num, 2);
-		return bigNumber.Multiply(num);
+		coefficient = Math.Round(coefficient, 2);
+		return miningSpeed.Multiply(coefficient);
 	}
 
 	public static BigNumber GetMiningSpeed(ShaftItem item)
@@ -423,23 +423,23 @@ public class LShaftManager
 	/// </summary>
 	public static BigNumber GetWorkerCapacity(ShaftItem item, int level)
 	{
-		BigNumber bigNumber = new BigNumber();
-		bigNumber.SetNumber(item.workerCapactiyBase);
-		double num = 1.0;
-		int num2 = 0;
-		foreach (MiningIfData value in _miningIfDatas.Values)
+		BigNumber workerCapacity = new BigNumber();
+		workerCapacity.SetNumber(item.workerCapactiyBase);
+		double coefficient = 1.0;
+		int levelCount = 0;
+		foreach (MiningIfData data in _miningIfDatas.Values)
 		{
-			if (level >= value.level)
+			if (level >= data.level)
 			{
-				num2++;
-				num *= value.workerCapacity;
+				levelCount++;
+				coefficient *= data.workerCapacity;
 				continue;
 			}
 			break;
 		}
-		num *= Math.Pow(item.workerCapactiyBaseX, level - 1 - num2);
-		num = Math.Round(num, 2);
-		return bigNumber.Multiply(num);
+		coefficient *= Math.Pow(item.workerCapactiyBaseX, level - 1 - levelCount);
+		coefficient = Math.Round(coefficient, 2);
+		return workerCapacity.Multiply(coefficient);
 	}
 
 	public static BigNumber GetWorkerCapacity(ShaftItem item)
@@ -453,12 +453,12 @@ public class LShaftManager
 	/// </summary>
 	public static BigNumber GetUpdateCost(ShaftItem item, int level)
 	{
-		BigNumber bigNumber = new BigNumber();
-		bigNumber.SetNumber(item.updateCost);
-		double num = 1.0;
-		num *= Math.Pow(item.updatePriceX, level - 1);
-		num = Math.Round(num, 2);
-		return bigNumber.Multiply(num);
+		BigNumber updateCost = new BigNumber();
+		updateCost.SetNumber(item.updateCost);
+		double coefficient = 1.0;
+		coefficient *= Math.Pow(item.updatePriceX, level - 1);
+		coefficient = Math.Round(coefficient, 2);
+		return updateCost.Multiply(coefficient);
 	}
 
 	/// <summary>
@@ -467,12 +467,12 @@ public class LShaftManager
 	/// </summary>
 	public static BigNumber GetTotalUpdateCost(ShaftItem item, int level)
 	{
-		BigNumber bigNumber = new BigNumber();
+		BigNumber total = new BigNumber();
 		for (int i = 1; i <= level - item.level; i++)
 		{
-			bigNumber.Add(GetUpdateCost(item, item.level + i));
+			total.Add(GetUpdateCost(item, item.level + i));
 		}
-		return bigNumber;
+		return total;
 	}
 
 	/// <summary>
@@ -482,23 +482,23 @@ public class LShaftManager
 	/// </summary>
 	public static int GetMaxLevel(ShaftItem item, float discount = 1f)
 	{
-		BigNumber bigNumber = new BigNumber();
-		bool flag = true;
-		int num = 0;
-		while (flag)
+		BigNumber total = new BigNumber();
+		bool loop = true;
+		int max = 0;
+		while (loop)
 		{
-			if (bigNumber.IsBiggerAndNotEquals(ZGameDataMgr._warehouseDataMgr.gameCoin))
+			if (total.IsBiggerAndNotEquals(ZGameDataMgr._warehouseDataMgr.gameCoin))
 			{
-				flag = false;
-				num--;
+				loop = false;
+				max--;
 			}
 			else
 			{
-				num++;
-				bigNumber.Add(GetUpdateCost(item, item.level + num).Multiply(discount));
+				max++;
+				total.Add(GetUpdateCost(item, item.level + max).Multiply(discount));
 			}
 		}
-		return num;
+		return max;
 	}
 
 	/// <summary>
@@ -506,9 +506,9 @@ public class LShaftManager
 	/// </summary>
 	public static BigNumber GetExtraction(ShaftItem item, int level)
 	{
-		BigNumber bigNumber = GetWorkerCapacity(item, level);
-		int num = GetMiners(item, level);
-		return bigNumber.Multiply((float)num / 8f);
+		BigNumber workerCapacity = GetWorkerCapacity(item, level);
+		int miners = GetMiners(item, level);
+		return workerCapacity.Multiply(miners / 8f);
 	}
 
 	public static BigNumber GetExtraction(ShaftItem item)
@@ -518,13 +518,13 @@ public class LShaftManager
 
 	public static BigNumber GetUnlockCost(int index)
 	{
-		BigNumber bigNumber = new BigNumber();
+		BigNumber unlockCost = new BigNumber();
 		ShaftItem shaftItem = GetShaftItem(index);
 		if (shaftItem != null)
 		{
-			bigNumber.SetNumber(shaftItem.unlockCost);
+			unlockCost.SetNumber(shaftItem.unlockCost);
 		}
-		return bigNumber;
+		return unlockCost;
 	}
 
 	public static ShaftItem GetShaftItem(int index)
