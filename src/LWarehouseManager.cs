@@ -93,23 +93,23 @@ public class LWarehouseManager
 			while (enumerator.MoveNext())
 			{
 				CSVDataObject cSVDataObject = (CSVDataObject)enumerator.Current;
-				int num = int.Parse(cSVDataObject["Index"]);
-				double num2 = double.Parse(cSVDataObject["LoadingSpeed"], CultureInfo.InvariantCulture);
+				int index = int.Parse(cSVDataObject["Index"]);
+				double loadingSpeed = double.Parse(cSVDataObject["LoadingSpeed"], CultureInfo.InvariantCulture);
 				int loadingSpeedBaseUnits = int.Parse(cSVDataObject["LoadingSpeedUnits"]);
 				float loadingSpeedXBefore = float.Parse(cSVDataObject["LoadingSpeedXBefore20"], CultureInfo.InvariantCulture);
 				float loadingSpeedXAfter = float.Parse(cSVDataObject["LoadingSpeedXAfter20"], CultureInfo.InvariantCulture);
-				double num3 = double.Parse(cSVDataObject["LoadPerTransporter"], CultureInfo.InvariantCulture);
+				double loadPerTransporter = double.Parse(cSVDataObject["LoadPerTransporter"], CultureInfo.InvariantCulture);
 				int transporterLoadUnits = int.Parse(cSVDataObject["LoadPerTransporterUnits"]);
 				float walkingSpeed = float.Parse(cSVDataObject["WalkingSpeed"], CultureInfo.InvariantCulture);
 				int transporters = int.Parse(cSVDataObject["Transporters"]);
-				double num4 = double.Parse(cSVDataObject["UpdateCost"], CultureInfo.InvariantCulture);
+				double updateCost = double.Parse(cSVDataObject["UpdateCost"], CultureInfo.InvariantCulture);
 				int updateUnits = int.Parse(cSVDataObject["UpdateCostUnits"]);
 				float updateCostXBefore = float.Parse(cSVDataObject["UpdateCostXBefore25"], CultureInfo.InvariantCulture);
 				float updateCostXAfter = float.Parse(cSVDataObject["UpdateCostXAfter25"], CultureInfo.InvariantCulture);
-				BigNumber loadingSpeedBase = new BigNumber(num2, loadingSpeedBaseUnits);
-				BigNumber transporterLoadBase = new BigNumber(num3, transporterLoadUnits);
-				BigNumber bigNumber = new BigNumber(num4, updateUnits);
-				_warehouseData = new WarehouseItem(num, loadingSpeedBase, loadingSpeedXBefore, loadingSpeedXAfter, transporterLoadBase, walkingSpeed, transporters, bigNumber, updateCostXBefore, updateCostXAfter);
+				BigNumber loadingSpeedBase = new BigNumber(loadingSpeed, loadingSpeedBaseUnits);
+				BigNumber transporterLoadBase = new BigNumber(loadPerTransporter, transporterLoadUnits);
+				BigNumber updateCostBig = new BigNumber(updateCost, updateUnits);
+				_warehouseData = new WarehouseItem(index, loadingSpeedBase, loadingSpeedXBefore, loadingSpeedXAfter, transporterLoadBase, walkingSpeed, transporters, updateCostBig, updateCostXBefore, updateCostXAfter);
 			}
 		}
 		finally
@@ -139,16 +139,16 @@ public class LWarehouseManager
 			while (enumerator.MoveNext())
 			{
 				CSVDataObject cSVDataObject = (CSVDataObject)enumerator.Current;
-				int num = int.Parse(cSVDataObject["Level"]);
-				float num2 = float.Parse(cSVDataObject["loadpertransporter"], CultureInfo.InvariantCulture);
-				float num3 = float.Parse(cSVDataObject["loadingspeed"], CultureInfo.InvariantCulture);
-				int num4 = int.Parse(cSVDataObject["transporters"]);
-				WarehouseIfData value = default(WarehouseIfData);
-				value.level = num;
-				value.transporterLoad = num2;
-				value.loadingspeed = num3;
-				value.transporters = num4;
-				_warehouseIfDatas.Add(num, value);
+				int level = int.Parse(cSVDataObject["Level"]);
+				float loadPerTransporter = float.Parse(cSVDataObject["loadpertransporter"], CultureInfo.InvariantCulture);
+				float loadingSpeed = float.Parse(cSVDataObject["loadingspeed"], CultureInfo.InvariantCulture);
+				int transporters = int.Parse(cSVDataObject["transporters"]);
+				WarehouseIfData data = default(WarehouseIfData);
+				data.level = level;
+				data.transporterLoad = loadPerTransporter;
+				data.loadingspeed = loadingSpeed;
+				data.transporters = transporters;
+				_warehouseIfDatas.Add(level, data);
 			}
 		}
 		finally
@@ -179,37 +179,37 @@ public class LWarehouseManager
 			{
 				CSVDataObject cSVDataObject = (CSVDataObject)enumerator.Current;
 				string text_price = cSVDataObject["Price"];
-				int num = int.Parse(cSVDataObject["PriceXBefore3"]);
-				int num2 = int.Parse(cSVDataObject["PriceXAfter3"]);
-				float num3 = float.Parse(cSVDataObject["SellPriceOff"], CultureInfo.InvariantCulture);
-				float num4 = float.Parse(cSVDataObject["UpdatePriceLevel1"], CultureInfo.InvariantCulture);
-				float num5 = float.Parse(cSVDataObject["UpdatePriceLevel2"], CultureInfo.InvariantCulture);
-				float num6 = float.Parse(cSVDataObject["UpdatePriceLevel3"], CultureInfo.InvariantCulture);
-				float num7 = float.Parse(cSVDataObject["WalkingSpeedLevel1"], CultureInfo.InvariantCulture);
-				float num8 = float.Parse(cSVDataObject["WalkingSpeedLevel2"], CultureInfo.InvariantCulture);
-				float num9 = float.Parse(cSVDataObject["WalkingSpeedLevel3"], CultureInfo.InvariantCulture);
-				float num10 = float.Parse(cSVDataObject["LoadingSpeedLevel1"], CultureInfo.InvariantCulture);
-				float num11 = float.Parse(cSVDataObject["LoadingSpeedLevel2"], CultureInfo.InvariantCulture);
-				float num12 = float.Parse(cSVDataObject["LoadingSpeedLevel3"], CultureInfo.InvariantCulture);
-				int num13 = int.Parse(cSVDataObject["lv1Activity"]);
-				int num14 = int.Parse(cSVDataObject["lv2Activity"]);
-				int num15 = int.Parse(cSVDataObject["lv3Activity"]);
+				int priceXBefore3 = int.Parse(cSVDataObject["PriceXBefore3"]);
+				int priceXAfter3 = int.Parse(cSVDataObject["PriceXAfter3"]);
+				float sellPriceOff = float.Parse(cSVDataObject["SellPriceOff"], CultureInfo.InvariantCulture);
+				float updatePriceLevel1 = float.Parse(cSVDataObject["UpdatePriceLevel1"], CultureInfo.InvariantCulture);
+				float updatePriceLevel2 = float.Parse(cSVDataObject["UpdatePriceLevel2"], CultureInfo.InvariantCulture);
+				float updatePriceLevel3 = float.Parse(cSVDataObject["UpdatePriceLevel3"], CultureInfo.InvariantCulture);
+				float walkingSpeedLevel1 = float.Parse(cSVDataObject["WalkingSpeedLevel1"], CultureInfo.InvariantCulture);
+				float walkingSpeedLevel2 = float.Parse(cSVDataObject["WalkingSpeedLevel2"], CultureInfo.InvariantCulture);
+				float walkingSpeedLevel3 = float.Parse(cSVDataObject["WalkingSpeedLevel3"], CultureInfo.InvariantCulture);
+				float loadingSpeedLevel1 = float.Parse(cSVDataObject["LoadingSpeedLevel1"], CultureInfo.InvariantCulture);
+				float loadingSpeedLevel2 = float.Parse(cSVDataObject["LoadingSpeedLevel2"], CultureInfo.InvariantCulture);
+				float loadingSpeedLevel3 = float.Parse(cSVDataObject["LoadingSpeedLevel3"], CultureInfo.InvariantCulture);
+				int lv1Activity = int.Parse(cSVDataObject["lv1Activity"]);
+				int lv2Activity = int.Parse(cSVDataObject["lv2Activity"]);
+				int lv3Activity = int.Parse(cSVDataObject["lv3Activity"]);
 				_warehouseOverseerData.price = new BigNumber(text_price);
-				_warehouseOverseerData.priceXBefore3 = num;
-				_warehouseOverseerData.priceXAfter3 = num2;
-				_warehouseOverseerData.sellOff = num3;
-				_warehouseOverseerData.updatePrice1 = num4;
-				_warehouseOverseerData.updatePrice2 = num5;
-				_warehouseOverseerData.updatePrice3 = num6;
-				_warehouseOverseerData.walkingSpeed1 = num7;
-				_warehouseOverseerData.walkingSpeed2 = num8;
-				_warehouseOverseerData.walkingSpeed3 = num9;
-				_warehouseOverseerData.loadingSpeed1 = num10;
-				_warehouseOverseerData.loadingSpeed2 = num11;
-				_warehouseOverseerData.loadingSpeed3 = num12;
-				_warehouseOverseerData.effectTime1 = num13;
-				_warehouseOverseerData.effectTime2 = num14;
-				_warehouseOverseerData.effectTime3 = num15;
+				_warehouseOverseerData.priceXBefore3 = priceXBefore3;
+				_warehouseOverseerData.priceXAfter3 = priceXAfter3;
+				_warehouseOverseerData.sellOff = sellPriceOff;
+				_warehouseOverseerData.updatePrice1 = updatePriceLevel1;
+				_warehouseOverseerData.updatePrice2 = updatePriceLevel2;
+				_warehouseOverseerData.updatePrice3 = updatePriceLevel3;
+				_warehouseOverseerData.walkingSpeed1 = walkingSpeedLevel1;
+				_warehouseOverseerData.walkingSpeed2 = walkingSpeedLevel2;
+				_warehouseOverseerData.walkingSpeed3 = walkingSpeedLevel3;
+				_warehouseOverseerData.loadingSpeed1 = loadingSpeedLevel1;
+				_warehouseOverseerData.loadingSpeed2 = loadingSpeedLevel2;
+				_warehouseOverseerData.loadingSpeed3 = loadingSpeedLevel3;
+				_warehouseOverseerData.effectTime1 = lv1Activity;
+				_warehouseOverseerData.effectTime2 = lv2Activity;
+				_warehouseOverseerData.effectTime3 = lv3Activity;
 			}
 		}
 		finally
@@ -284,20 +284,20 @@ public class LWarehouseManager
 	public static BigNumber GetHireManagerCost(int count)
 	{
 		new BigNumber(1.0, 1);
-		double num = 1.0;
-		BigNumber bigNumber = _warehouseOverseerData.price;
+		double coefficient = 1.0;
+		BigNumber price = _warehouseOverseerData.price;
 		if (count <= 3)
 		{
-			num *= Math.Pow(_warehouseOverseerData.priceXBefore3, count);
+			coefficient *= Math.Pow(_warehouseOverseerData.priceXBefore3, count);
 		}
 		else
 		{
-			num *= Math.Pow(_warehouseOverseerData.priceXBefore3, 3.0);
-			num *= Math.Pow(_warehouseOverseerData.priceXAfter3, count - 3);
+			coefficient *= Math.Pow(_warehouseOverseerData.priceXBefore3, 3.0);
+			coefficient *= Math.Pow(_warehouseOverseerData.priceXAfter3, count - 3);
 		}
 		// Here the multiplier is rounded to two decimals, not truncated.
-		num = Math.Round(num, 2);
-		return bigNumber.Multiply(num);
+		coefficient = Math.Round(coefficient, 2);
+		return price.Multiply(coefficient);
 	}
 
 	public static bool GetBoost(WarehouseItem item, out int level1, out int level2)
@@ -321,17 +321,17 @@ public class LWarehouseManager
 
 	public static int GetTransporters(WarehouseItem item, int level)
 	{
-		int num = item.transporters;
-		foreach (WarehouseIfData value in _warehouseIfDatas.Values)
+		int transporters = item.transporters;
+		foreach (WarehouseIfData data in _warehouseIfDatas.Values)
 		{
-			if (level >= value.level)
+			if (level >= data.level)
 			{
-				num = value.transporters;
+				transporters = data.transporters;
 				continue;
 			}
 			break;
 		}
-		return num;
+		return transporters;
 	}
 
 	public static int GetTransporters(WarehouseItem item)
@@ -359,40 +359,40 @@ public class LWarehouseManager
 	/// </summary>
 	public static BigNumber GetLoadingSpeed(WarehouseItem item, int level)
 	{
-		BigNumber bigNumber = new BigNumber();
-		bigNumber.SetNumber(item.loadingSpeed);
-		double num = 1.0;
-		int num2 = 0;
-		int num3 = 0;
-		foreach (WarehouseIfData value in _warehouseIfDatas.Values)
+		BigNumber loadingSpeed = new BigNumber();
+		loadingSpeed.SetNumber(item.loadingSpeed);
+		double coefficient = 1.0;
+		int levelBefore20Count = 0;
+		int levelAfter20Count = 0;
+		foreach (WarehouseIfData data in _warehouseIfDatas.Values)
 		{
-			if (level >= value.level)
+			if (level >= data.level)
 			{
-				if (value.level > 20)
+				if (data.level > 20)
 				{
-					num3++;
+					levelAfter20Count++;
 				}
 				else
 				{
-					num2++;
+					levelBefore20Count++;
 				}
-				num *= value.loadingspeed;
+				coefficient *= data.loadingspeed;
 				continue;
 			}
 			break;
 		}
 		if (level <= 20)
 		{
-			num *= Math.Pow(item.loadingSpeedXBefore20, level - 1 - num2);
+			coefficient *= Math.Pow(item.loadingSpeedXBefore20, level - 1 - levelBefore20Count);
 		}
 		else
 		{
 			// 19 is the number of steps from level 1 to level 20.
-			num *= Math.Pow(item.loadingSpeedXBefore20, 19 - num2);
-			num *= Math.Pow(item.loadingSpeedXAfter20, level - 20 - num3);
+			coefficient *= Math.Pow(item.loadingSpeedXBefore20, 19 - levelBefore20Count);
+			coefficient *= Math.Pow(item.loadingSpeedXAfter20, level - 20 - levelAfter20Count);
 		}
-		num = Math.Round(num, 2);
-		return bigNumber.Multiply(num);
+		coefficient = Math.Round(coefficient, 2);
+		return loadingSpeed.Multiply(coefficient);
 	}
 
 	public static BigNumber GetLoadingSpeed(WarehouseItem item)
@@ -406,51 +406,51 @@ public class LWarehouseManager
 	/// </summary>
 	public static BigNumber GetUpdateCost(WarehouseItem item, int level)
 	{
-		BigNumber bigNumber = new BigNumber();
-		bigNumber.SetNumber(item.updateCost);
-		double num = 1.0;
+		BigNumber updateCost = new BigNumber();
+		updateCost.SetNumber(item.updateCost);
+		double coefficient = 1.0;
 		if (level <= 25)
 		{
-			num *= Math.Pow(item.updateCostXBefore25, level - 1);
+			coefficient *= Math.Pow(item.updateCostXBefore25, level - 1);
 		}
 		else
 		{
-			num *= Math.Pow(item.updateCostXBefore25, 24.0);
-			num *= Math.Pow(item.updateCostXAfter25, level - 25);
+			coefficient *= Math.Pow(item.updateCostXBefore25, 24.0);
+			coefficient *= Math.Pow(item.updateCostXAfter25, level - 25);
 		}
-		num = Math.Round(num, 2);
-		return bigNumber.Multiply(num);
+		coefficient = Math.Round(coefficient, 2);
+		return updateCost.Multiply(coefficient);
 	}
 
 	public static BigNumber GetTotalUpdateCost(WarehouseItem item, int level)
 	{
-		BigNumber bigNumber = new BigNumber();
+		BigNumber total = new BigNumber();
 		for (int i = 1; i <= level - item.level; i++)
 		{
-			bigNumber.Add(GetUpdateCost(item, item.level + i));
+			total.Add(GetUpdateCost(item, item.level + i));
 		}
-		return bigNumber;
+		return total;
 	}
 
 	public static int GetMaxLevel(WarehouseItem item, float discount = 1f)
 	{
-		BigNumber bigNumber = new BigNumber();
-		bool flag = true;
-		int num = 0;
-		while (flag)
+		BigNumber total = new BigNumber();
+		bool loop = true;
+		int max = 0;
+		while (loop)
 		{
-			if (bigNumber.IsBiggerAndNotEquals(ZGameDataMgr._warehouseDataMgr.gameCoin))
+			if (total.IsBiggerAndNotEquals(ZGameDataMgr._warehouseDataMgr.gameCoin))
 			{
-				flag = false;
-				num--;
+				loop = false;
+				max--;
 			}
 			else
 			{
-				num++;
-				bigNumber.Add(GetUpdateCost(item, item.level + num).Multiply(discount));
+				max++;
+				total.Add(GetUpdateCost(item, item.level + max).Multiply(discount));
 			}
 		}
-		return num;
+		return max;
 	}
 
 	/// <summary>
@@ -459,39 +459,39 @@ public class LWarehouseManager
 	/// </summary>
 	public static BigNumber GetLoadPerTransporter(WarehouseItem item, int level)
 	{
-		BigNumber bigNumber = new BigNumber();
-		bigNumber.SetNumber(item.loadPerTransporter);
-		double num = 1.0;
-		int num2 = 0;
-		int num3 = 0;
-		foreach (WarehouseIfData value in _warehouseIfDatas.Values)
+		BigNumber loadPerTransporter = new BigNumber();
+		loadPerTransporter.SetNumber(item.loadPerTransporter);
+		double coefficient = 1.0;
+		int levelBefore20Count = 0;
+		int levelAfter20Count = 0;
+		foreach (WarehouseIfData data in _warehouseIfDatas.Values)
 		{
-			if (level >= value.level)
+			if (level >= data.level)
 			{
-				if (value.level > 20)
+				if (data.level > 20)
 				{
-					num3++;
+					levelAfter20Count++;
 				}
 				else
 				{
-					num2++;
+					levelBefore20Count++;
 				}
-				num *= value.transporterLoad;
+				coefficient *= data.transporterLoad;
 				continue;
 			}
 			break;
 		}
 		if (level <= 20)
 		{
-			num *= Math.Pow(item.loadingSpeedXBefore20, level - 1 - num2);
+			coefficient *= Math.Pow(item.loadingSpeedXBefore20, level - 1 - levelBefore20Count);
 		}
 		else
 		{
-			num *= Math.Pow(item.loadingSpeedXBefore20, 19 - num2);
-			num *= Math.Pow(item.loadingSpeedXAfter20, level - 20 - num3);
+			coefficient *= Math.Pow(item.loadingSpeedXBefore20, 19 - levelBefore20Count);
+			coefficient *= Math.Pow(item.loadingSpeedXAfter20, level - 20 - levelAfter20Count);
 		}
-		num = Math.Round(num, 2);
-		return bigNumber.Multiply(num);
+		coefficient = Math.Round(coefficient, 2);
+		return loadPerTransporter.Multiply(coefficient);
 	}
 
 	public static BigNumber GetLoadPerTransporter(WarehouseItem item)
@@ -509,10 +509,10 @@ public class LWarehouseManager
 
 	public static BigNumber GetExtraction(WarehouseItem item, int level)
 	{
-		BigNumber bigNumber = GetLoadPerTransporter(item, level);
-		int num = GetTransporters(item, level);
+		BigNumber loadPerTransporter = GetLoadPerTransporter(item, level);
+		int transporters = GetTransporters(item, level);
 		// Output is load times transporters/14.6; for example, 73 transporters give load * 5.
-		return bigNumber.Multiply((float)num / 14.6f);
+		return loadPerTransporter.Multiply(transporters / 14.6f);
 	}
 
 	public static BigNumber GetExtraction(WarehouseItem item)
