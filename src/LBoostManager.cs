@@ -271,23 +271,23 @@ public class LElevatorManager
     /// </summary>
     public static BigNumber GetHireManagerCost(int count)
     {
-        double add = 1;//基础金币数值
+        double coefficient = 1;//基础金币数值
         BigNumber price = _elevatorOverseerData.price;
         // Counts 0..3 use priceXBefore3^count; beyond 3 the first three use the before factor and
         // the rest the after factor. Example: factors 2 and 3 with count 5 give 2^3 * 3^2 = 72
         // times price.
         if (count <= 3)
         {
-            add = add * Math.Pow(_elevatorOverseerData.priceXBefore3, count);
+            coefficient = coefficient * Math.Pow(_elevatorOverseerData.priceXBefore3, count);
         }
         else
         {
-            add = add * Math.Pow(_elevatorOverseerData.priceXBefore3, 3);
-            add = add * Math.Pow(_elevatorOverseerData.priceXAfter3, count - 3);
+            coefficient = coefficient * Math.Pow(_elevatorOverseerData.priceXBefore3, 3);
+            coefficient = coefficient * Math.Pow(_elevatorOverseerData.priceXAfter3, count - 3);
         }
         // Truncates to two decimals.
-        add = Math.Truncate(add * 100) / 100f;
-        return price.Multiply(add);
+        coefficient = Math.Truncate(coefficient * 100) / 100f;
+        return price.Multiply(coefficient);
     }
 
     public static ElevatorItem elevatorData { get { return _elevatorData; } }
@@ -478,11 +478,11 @@ public class LElevatorManager
     /// </summary>
     public static BigNumber GetLoad(ElevatorItem item, int level)
     {
-        BigNumber hang = new BigNumber();
-        hang.SetNumber(item.load);
+        BigNumber load = new BigNumber();
+        load.SetNumber(item.load);
         double coefficient = 1;
-        int levelbefore10Count = 0;
-        int levelafter10Count = 0;
+        int levelBefore20Count = 0;
+        int levelAfter20Count = 0;
         foreach (ElevatorIfData data in _elevatorIfDatas.Values)
         {
             // Stops at the first row above the target level, so the rows must enumerate in
@@ -498,11 +498,11 @@ public class LElevatorManager
                 // the before-20 exponent; a row at exactly 20 counts as before.
                 if (data.level > 20)
                 {
-                    levelafter10Count++;
+                    levelAfter20Count++;
                 }
                 else
                 {
-                    ++levelbefore10Count;
+                    ++levelBefore20Count;
                 }
                 coefficient *= data.load;
             }
@@ -513,7 +513,7 @@ public class LElevatorManager
             // Level 1 is the base value, so level L applies L-1 per-level steps; each table row at
             // or below L replaces one step with its own multiplier. Example: level 12 with a row
             // at 10 gives loadXBefore20^10 * row.load.
-            coefficient *= Math.Pow(item.loadXBefore20, level - 1 - levelbefore10Count);
+            coefficient *= Math.Pow(item.loadXBefore20, level - 1 - levelBefore20Count);
         }
         else
         {
@@ -521,13 +521,13 @@ public class LElevatorManager
             // the after-20 factor, less any levels that already applied a table multiplier.
             // Example: level 25 with rows at 10 and 20 (before) and none after gives
             // loadXBefore20^17 * loadXAfter20^5 times the two row multipliers.
-            coefficient *= Math.Pow(item.loadXBefore20, 19 - levelbefore10Count);
-            coefficient *= Math.Pow(item.loadXAfter20, level - 20 - levelafter10Count);
+            coefficient *= Math.Pow(item.loadXBefore20, 19 - levelBefore20Count);
+            coefficient *= Math.Pow(item.loadXAfter20, level - 20 - levelAfter20Count);
         }
         // Rounded to two decimals before scaling the base, so very small coefficients can round to
         // 0 and tiny differences between levels vanish.
         coefficient = Math.Round(coefficient, 2);
-        return hang.Multiply(coefficient);
+        return load.Multiply(coefficient);
     }
     public static BigNumber GetLoad(ElevatorItem item)
     {
@@ -540,11 +540,11 @@ public class LElevatorManager
     /// </summary>
     public static BigNumber GetLoadingSpeed(ElevatorItem item, int level)
     {
-        BigNumber hang = new BigNumber();
-        hang.SetNumber(item.loadingSpeed);
+        BigNumber loadingSpeed = new BigNumber();
+        loadingSpeed.SetNumber(item.loadingSpeed);
         double coefficient = 1;
-        int levelbefore10Count = 0;
-        int levelafter10Count = 0;
+        int levelBefore20Count = 0;
+        int levelAfter20Count = 0;
         foreach (ElevatorIfData data in _elevatorIfDatas.Values)
         {
             if (level < data.level)
@@ -555,11 +555,11 @@ public class LElevatorManager
             {
                 if (data.level > 20)
                 {
-                    levelafter10Count++;
+                    levelAfter20Count++;
                 }
                 else
                 {
-                    ++levelbefore10Count;
+                    ++levelBefore20Count;
                 }
                 coefficient *= data.loadingspeed;
             }
@@ -569,16 +569,16 @@ public class LElevatorManager
         // yields before^(19-n) * after^(0-m), the same value when no after-20 rows apply.
         if (level < 20)
         {
-            coefficient *= Math.Pow(item.loadingSpeedXBefore20, level - 1 - levelbefore10Count); // 每级因素  20级前
+            coefficient *= Math.Pow(item.loadingSpeedXBefore20, level - 1 - levelBefore20Count); // 每级因素  20级前
         }
         else
         {
-            coefficient *= Math.Pow(item.loadingSpeedXBefore20, 19 - levelbefore10Count);
-            coefficient *= Math.Pow(item.loadingSpeedXAfter20, level - 20 - levelafter10Count); // 每级因素  20-最大等级
+            coefficient *= Math.Pow(item.loadingSpeedXBefore20, 19 - levelBefore20Count);
+            coefficient *= Math.Pow(item.loadingSpeedXAfter20, level - 20 - levelAfter20Count); // 每级因素  20-最大等级
         }
         coefficient = Math.Round(coefficient, 2);
 
-        return hang.Multiply(coefficient);
+        return loadingSpeed.Multiply(coefficient);
     }
     public static BigNumber GetLoadingSpeed(ElevatorItem item)
     {
@@ -626,8 +626,8 @@ public class LElevatorManager
     /// </summary>
     public static BigNumber GetUpdateCost(ElevatorItem item, int level)
     {
-        BigNumber hang = new BigNumber();
-        hang.SetNumber(item.updateCost);
+        BigNumber updateCost = new BigNumber();
+        updateCost.SetNumber(item.updateCost);
         double coefficient = 1;
         // Level 1 costs the base; past 20 the first 19 steps use the before factor. Example: level
         // 22 is before^19 * after^2.
@@ -639,7 +639,7 @@ public class LElevatorManager
             coefficient *= Math.Pow(item.updateCostXAfter20, level - 20); // 每级因素  20-最大等级
         }
         coefficient = Math.Round(coefficient, 2);
-        return hang.Multiply(coefficient);
+        return updateCost.Multiply(coefficient);
     }
 
 
