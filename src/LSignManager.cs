@@ -26,9 +26,9 @@ public class LSignManager
 				while (enumerator.MoveNext())
 				{
 					CSVDataObject cSVDataObject = (CSVDataObject)enumerator.Current;
-					int key = int.Parse(cSVDataObject["Day"]);
-					int value = int.Parse(cSVDataObject["Reward"]);
-					_reward.Add(key, value);
+					int day = int.Parse(cSVDataObject["Day"]);
+					int reward = int.Parse(cSVDataObject["Reward"]);
+					_reward.Add(day, reward);
 				}
 			}
 			finally

@@ -46,10 +46,10 @@ public class LUnits
 			while (enumerator.MoveNext())
 			{
 				CSVDataObject cSVDataObject = (CSVDataObject)enumerator.Current;
-				int key = int.Parse(cSVDataObject["ID"]);
+				int id = int.Parse(cSVDataObject["ID"]);
 				string part = cSVDataObject["Part"];
-				Unit value = new Unit(key, part);
-				_Units.Add(key, value);
+				Unit unit = new Unit(id, part);
+				_Units.Add(id, unit);
 			}
 		}
 		finally
