@@ -40,7 +40,7 @@ public class LBarrierManager
             var coinUnits = int.Parse(table["units"]);
             var timeSecond = int.Parse(table["time"]);
             // The cost is built from the float "cost" column and the integer "units" column.
-            var coin = new BigNumber((double)coinFloat, coinUnits);
+            var coin = new BigNumber(coinFloat, coinUnits);
 
             var item = new BarrierItem(id, index, timeSecond, coin);
             _barrierItems.Add(item);
