@@ -126,10 +126,10 @@ public class ElevatorDataMgr : DataInterface
     private void ParseHireManagerCountData()
     {
         int arrayLength = 2;
-        string eleManagerData = UserDefault.getInstance().getStringForKey("Hire_Elevator_Manager_Count");
-        if (!string.IsNullOrEmpty(eleManagerData))
+        string hireCountData = UserDefault.getInstance().getStringForKey("Hire_Elevator_Manager_Count");
+        if (!string.IsNullOrEmpty(hireCountData))
         {
-            string[] dataSplitArray = Regex.Split(eleManagerData, "===", RegexOptions.IgnoreCase);
+            string[] dataSplitArray = Regex.Split(hireCountData, "===", RegexOptions.IgnoreCase);
             for (int i = 0; i < (dataSplitArray.Length) / arrayLength; i++)
             {
                 MineType type = (MineType)int.Parse(dataSplitArray[arrayLength * i]);
@@ -164,20 +164,20 @@ public class ElevatorDataMgr : DataInterface
     {
         // Title is 0 to 2 and gender 0 or 1, since Random.Range with ints excludes the upper
         // bound.
-        int rnd = UnityEngine.Random.Range(0, 3);
+        int titleIndex = UnityEngine.Random.Range(0, 3);
         int gender = UnityEngine.Random.Range(0, 2);	// Male Female
 
         int buffsIndex = UnityEngine.Random.Range(0, buffs.Count);
         EManagerBufKind manBufKind = buffs[buffsIndex];
 
-        float bufValue = LElevatorManager.GetBufValue(manBufKind, rnd);
-        int effectTime = LElevatorManager.GetEffectTime(rnd);
+        float bufValue = LElevatorManager.GetBufValue(manBufKind, titleIndex);
+        int effectTime = LElevatorManager.GetEffectTime(titleIndex);
 
         managerItem = new ManagerItem();
         managerItem._name = LNameManager.GetRandomName();
         // _count records how many managers this mine had already hired when this one was bought.
         managerItem._count = GetHireManagerCount(mineType);
-        managerItem._title = (EManagerTitle)rnd;
+        managerItem._title = (EManagerTitle)titleIndex;
         managerItem._gender = (EManagerGender)gender;
 
         managerItem._bufKind = manBufKind;
