@@ -210,12 +210,12 @@ public class ShaftDataMgr : DataInterface {
     /// </summary>
     public BigNumber GetCollectCoin(MineType mineType, int index)
     {
-        BigNumber num = new BigNumber();
+        BigNumber collect = new BigNumber();
         if (_shaftData.ContainsKey(mineType) && _shaftData[mineType][index] != null)
         {
-            num.SetNumber(_shaftData[mineType][index].collect);
+            collect.SetNumber(_shaftData[mineType][index].collect);
         }
-        return num;
+        return collect;
     }
 
     public void AddCollectCoin(MineType mineType, int index, BigNumber value)
@@ -504,11 +504,11 @@ public class ShaftDataMgr : DataInterface {
     /// </summary>
     public void UpdateSec()
     {
-        foreach(var item in _shaftManagerData.Values)
+        foreach(var managers in _shaftManagerData.Values)
         {
-            foreach(var itemTwo in item)
+            foreach(var manager in managers)
             {
-                itemTwo.UpdateSec(); 
+                manager.UpdateSec(); 
             }
         }
     }
