@@ -563,11 +563,11 @@ public class WarehouseDataMgr : DataInterface {
     /// </summary>
     public void UpdateSec()
     {
-        foreach (var item in _warehouseManagerData.Values)
+        foreach (var managers in _warehouseManagerData.Values)
         {
-            foreach (var itemTwo in item)
+            foreach (var manager in managers)
             {
-                itemTwo.UpdateSec(); 
+                manager.UpdateSec(); 
             }
         }
     }
