@@ -127,17 +127,17 @@ public class BoostMgr : DataInterface
     {
         // Unlike GetBoostEffect this returns the largest single multiplier and returns 0, not 1,
         // when none is running.
-        int allMuti = 0;    // 获取当前最大加成
+        int maxMultiple = 0;    // 获取当前最大加成
         foreach (BoostItem item in _boostsUsing)
         {
-            if (item.lastForSecond > 0 && allMuti < item.multiple)
-                allMuti = item.multiple;
+            if (item.lastForSecond > 0 && maxMultiple < item.multiple)
+                maxMultiple = item.multiple;
         }
 
-        if (_adBoost.lastForSecond > 0 && allMuti < _adBoost.multiple)
-            allMuti = _adBoost.multiple;
+        if (_adBoost.lastForSecond > 0 && maxMultiple < _adBoost.multiple)
+            maxMultiple = _adBoost.multiple;
 
-        return allMuti;
+        return maxMultiple;
     }
 
     /// <summary>
