@@ -36,9 +36,9 @@ public class ResearchDataMgr : DataInterface
             for (int i = 0; i < (dataSplitArray.Length) / 3; i++)
             {
                 int saleID = int.Parse(dataSplitArray[3 * i]);
-                double num = double.Parse(dataSplitArray[3 * i + 1]);
+                double number = double.Parse(dataSplitArray[3 * i + 1]);
                 int units = int.Parse(dataSplitArray[3 * i + 2]);
-                _sellPriceInfos.Add(saleID, new BigNumber(num, units));
+                _sellPriceInfos.Add(saleID, new BigNumber(number, units));
             }
         }
     }
