@@ -39,11 +39,11 @@ public class BarrierDataManager : DataInterface
             int secCount = int.Parse(dataSplitArray[1]);
             BarrierStatus state = (BarrierStatus)int.Parse(dataSplitArray[2]);
 
-            BarrierItem barrierData2 = LBarrierManager.GetBarrierItemByID(barrierID);
+            BarrierItem barrierItem = LBarrierManager.GetBarrierItemByID(barrierID);
 
-            if (barrierData2 != null)
+            if (barrierItem != null)
             {
-                _curBarrier = barrierData2;
+                _curBarrier = barrierItem;
                 // The stored countdown is applied before the state so that ChangeState sees the
                 // saved seconds.
                 _curBarrier.timeSecond = secCount;
@@ -61,10 +61,10 @@ public class BarrierDataManager : DataInterface
                         // A logout time in the future (clock moved back) is ignored instead of
                         // adding time.
                         if (span.TotalSeconds > 0)
-                            barrierData2.timeSecond -= (int)span.TotalSeconds;
+                            barrierItem.timeSecond -= (int)span.TotalSeconds;
                         // Offline time can overshoot, leaving timeSecond negative; any value at or
                         // below zero counts as finished.
-                        if (barrierData2.timeSecond <= 0)
+                        if (barrierItem.timeSecond <= 0)
                         {
                             _curBarrier.ChangeState(BarrierStatus.Finish);
                             NextBarrier();
