@@ -124,12 +124,12 @@ public static class ZGameDataMgr{
 
 	public static void LoginGame(){
 		//判断今天是否第一次登陆
-		string timeL = UserDefault.getInstance ().getStringForKey("Player_Login_Time");
+		string lastLoginTime = UserDefault.getInstance ().getStringForKey("Player_Login_Time");
 		
 		DateTime now = DateTime.Now;
 		
-		if (!string.IsNullOrEmpty(timeL)){
-			DateTime saveTime = Convert.ToDateTime(timeL);
+		if (!string.IsNullOrEmpty(lastLoginTime)){
+			DateTime saveTime = Convert.ToDateTime(lastLoginTime);
 			// Counts a login at most once per calendar day, only when the year or the day of the
 			// year is later than the stored stamp.
 			if(now.Year > saveTime.Year || now.DayOfYear > saveTime.DayOfYear)
@@ -160,11 +160,11 @@ public static class ZGameDataMgr{
 		int mType = (int)mineType;
 		int sumOffSec = UserDefault.getInstance().getIntegerForKey("Player_Offline_Sec"+mType);
 		
-		string timeC = UserDefault.getInstance().getStringForKey("Player_Logout_Time"+mType);
+		string logoutTime = UserDefault.getInstance().getStringForKey("Player_Logout_Time"+mType);
 		
-		if (!string.IsNullOrEmpty(timeC))
+		if (!string.IsNullOrEmpty(logoutTime))
 		{
-			DateTime oldtime = Convert.ToDateTime(timeC);
+			DateTime oldtime = Convert.ToDateTime(logoutTime);
 			
 			TimeSpan ts = DateTime.Now - oldtime;
 			
@@ -203,11 +203,11 @@ public static class ZGameDataMgr{
 		int mType = (int)mineType;
 		int sumOffSec = UserDefault.getInstance().getIntegerForKey("Player_Offline_Sec"+mType);
 		
-		string timeC = UserDefault.getInstance().getStringForKey("Player_Logout_Time"+mType);
+		string logoutTime = UserDefault.getInstance().getStringForKey("Player_Logout_Time"+mType);
 		
-		if (!string.IsNullOrEmpty(timeC))
+		if (!string.IsNullOrEmpty(logoutTime))
 		{
-			DateTime oldtime = Convert.ToDateTime(timeC);
+			DateTime oldtime = Convert.ToDateTime(logoutTime);
 			
 			TimeSpan ts = DateTime.Now - oldtime;
 			
