@@ -68,8 +68,8 @@ public class UpgradeView : TalroDorHelper
 		{
 			while (enumerator.MoveNext())
 			{
-				GameObject current = enumerator.Current;
-				UnityEngine.Object.Destroy(current);
+				GameObject cell = enumerator.Current;
+				UnityEngine.Object.Destroy(cell);
 			}
 		}
 		this.cells.Clear();
@@ -104,10 +104,10 @@ public class UpgradeView : TalroDorHelper
 	{
 		// The scrollbar value maps to a step index. With 4 steps, 0.67 gives (int)2.0 = 2, which
 		// means 50 levels; step 3 means the affordable maximum.
-		int num = (int)(this.scrollbar.value * (float)(this.scrollbar.numberOfSteps - 1));
-		if (num != this.index)
+		int step = (int)(this.scrollbar.value * (this.scrollbar.numberOfSteps - 1));
+		if (step != this.index)
 		{
-			this.index = num;
+			this.index = step;
 			if (this.index == 3)
 			{
 				int level = 1;
@@ -170,21 +170,21 @@ public class UpgradeView : TalroDorHelper
 	{
 		for (int i = 0; i < this.pros.Count; i++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.upgradeCellPrefab);
+			GameObject cell = UnityEngine.Object.Instantiate<GameObject>(this.upgradeCellPrefab);
 			// Setting parent directly keeps world position, so the scale is reset afterwards.
-			gameObject.transform.parent = this.content.transform;
-			gameObject.transform.localScale = Vector3.one;
-			gameObject.GetComponent<UpgradeCellView>().index = i;
-			gameObject.GetComponent<UpgradeCellView>().shaftIndex = this.shaftIndex;
-			gameObject.GetComponent<UpgradeCellView>().managerType = this.managerType;
-			gameObject.GetComponent<UpgradeCellView>().pro = this.pros[i];
-			this.cells.Add(gameObject);
+			cell.transform.parent = this.content.transform;
+			cell.transform.localScale = Vector3.one;
+			cell.GetComponent<UpgradeCellView>().index = i;
+			cell.GetComponent<UpgradeCellView>().shaftIndex = this.shaftIndex;
+			cell.GetComponent<UpgradeCellView>().managerType = this.managerType;
+			cell.GetComponent<UpgradeCellView>().pro = this.pros[i];
+			this.cells.Add(cell);
 		}
 	}
 
 	private void RefreshView(int level = 1)
 	{
-		bool flag = true;
+		bool hasNextBoost = true;
 		string path = "Icon/icon_manager_Junior_male";
 		if (this.managerType == EManagerType.Warehouse)
 		{
@@ -197,7 +197,7 @@ public class UpgradeView : TalroDorHelper
 			}
 			this.titleText.text = string.Format(ConfigFileMgr.GetContentByKey("WarehouseLevel", null), this.warehouseInfo.level);
 			this.cost = LWarehouseManager.GetTotalUpdateCost(this.warehouseInfo, this.curLevel + level);
-			flag = LWarehouseManager.GetBoost(this.warehouseInfo, out this.boostLevel1, out this.boostLevel2);
+			hasNextBoost = LWarehouseManager.GetBoost(this.warehouseInfo, out this.boostLevel1, out this.boostLevel2);
 			path = "Icon/icon_manager_Senior_male";
 		}
 		else if (this.managerType == EManagerType.Elevator)
@@ -209,7 +209,7 @@ public class UpgradeView : TalroDorHelper
 			}
 			this.titleText.text = string.Format(ConfigFileMgr.GetContentByKey("ElevatorLevel", null), this.elevatorInfo.level);
 			this.cost = LElevatorManager.GetTotalUpdateCost(this.elevatorInfo, this.curLevel + level);
-			flag = LElevatorManager.GetBoost(this.elevatorInfo, out this.boostLevel1, out this.boostLevel2);
+			hasNextBoost = LElevatorManager.GetBoost(this.elevatorInfo, out this.boostLevel1, out this.boostLevel2);
 			path = "Icon/icon_manager_Junior_male";
 		}
 		else if (this.managerType == EManagerType.Shaft)
@@ -221,14 +221,14 @@ public class UpgradeView : TalroDorHelper
 			}
 			// Shaft number shown within a group of 30: index 0 shows 1, index 29 shows 30, and
 			// index 30 shows 1 again.
-			int num = (this.shaftInfo.index + 1) % 100000 % 30;
-			if (num == 0)
+			int shaftNumber = (this.shaftInfo.index + 1) % 100000 % 30;
+			if (shaftNumber == 0)
 			{
-				num = 30;
+				shaftNumber = 30;
 			}
-			this.titleText.text = string.Format(ConfigFileMgr.GetContentByKey("ShaftLevel", null), num, this.shaftInfo.level);
+			this.titleText.text = string.Format(ConfigFileMgr.GetContentByKey("ShaftLevel", null), shaftNumber, this.shaftInfo.level);
 			this.cost = LShaftManager.GetTotalUpdateCost(this.shaftInfo, this.curLevel + level);
-			flag = LShaftManager.GetBoost(this.shaftInfo, out this.boostLevel1, out this.boostLevel2);
+			hasNextBoost = LShaftManager.GetBoost(this.shaftInfo, out this.boostLevel1, out this.boostLevel2);
 			path = "Icon/icon_manager_Medium_male";
 		}
 		Texture2D texture2D = Resources.Load(path) as Texture2D;
@@ -236,17 +236,17 @@ public class UpgradeView : TalroDorHelper
 		{
 			UnityEngine.Object.Destroy(this.headSprite);
 		}
-		this.headSprite = Sprite.Create(texture2D, new Rect(0f, 0f, (float)texture2D.width, (float)texture2D.height), new Vector2(0.5f, 0.5f));
+		this.headSprite = Sprite.Create(texture2D, new Rect(0f, 0f, texture2D.width, texture2D.height), new Vector2(0.5f, 0.5f));
 		this.head.sprite = this.headSprite;
 		// The discount applies after the total cost, so the factor scales all levels at once.
 		this.cost = this.cost.Multiply(this.discount);
 		this.addLevel = level;
 		this.leveUpText.text = string.Format(ConfigFileMgr.GetContentByKey("LevelUpX", null), level);
-		foreach (GameObject current in this.cells)
+		foreach (GameObject cell in this.cells)
 		{
-			current.GetComponent<UpgradeCellView>().RefreshView(level);
+			cell.GetComponent<UpgradeCellView>().RefreshView(level);
 		}
-		if (flag)
+		if (hasNextBoost)
 		{
 			this.boostText.text = string.Format(ConfigFileMgr.GetContentByKey("NextBoost", null), this.boostLevel2);
 			// The first bar is progress from the previous boost level to the next; the second adds
