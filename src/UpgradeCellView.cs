@@ -38,35 +38,35 @@ public class UpgradeCellView : TalroDorHelper
 	/// </summary>
 	private void InitView()
 	{
-		string text = "Icon/icon_transporters";
+		string iconPath = "Icon/icon_transporters";
 		if (this.managerType == EManagerType.Warehouse)
 		{
 			if (this.pro == PropertyType.Transporters)
 			{
-				text = "Icon/icon_transporters";
+				iconPath = "Icon/icon_transporters";
 				this.name.text = ConfigFileMgr.GetContentByKey("UpgradePro1", null);
 			}
 			else if (this.pro == PropertyType.LoadingSpeed)
 			{
-				text = "Icon/icon_loading_ware";
+				iconPath = "Icon/icon_loading_ware";
 				this.name.text = ConfigFileMgr.GetContentByKey("UpgradePro2", null);
 			}
 			else if (this.pro == PropertyType.LoadperTransporter)
 			{
-				text = "Icon/icon_load_per";
+				iconPath = "Icon/icon_load_per";
 				this.name.text = ConfigFileMgr.GetContentByKey("UpgradePro3", null);
 				// Rows whose coin image is hidden show the stat without the coin icon.
 				this.coinImg.gameObject.SetActive(false);
 			}
 			else if (this.pro == PropertyType.WalkingSpeed)
 			{
-				text = "Icon/icon_movementSpeed";
+				iconPath = "Icon/icon_movementSpeed";
 				this.name.text = ConfigFileMgr.GetContentByKey("UpgradePro4", null);
 				this.coinImg.gameObject.SetActive(false);
 			}
 			else if (this.pro == PropertyType.TranExtraction)
 			{
-				text = "Icon/icon_extraction";
+				iconPath = "Icon/icon_extraction";
 				this.name.text = ConfigFileMgr.GetContentByKey("UpgradePro5", null);
 			}
 		}
@@ -74,23 +74,23 @@ public class UpgradeCellView : TalroDorHelper
 		{
 			if (this.pro == PropertyType.EleExtraction)
 			{
-				text = "Icon/icon_extraction";
+				iconPath = "Icon/icon_extraction";
 				this.name.text = ConfigFileMgr.GetContentByKey("UpgradePro5", null);
 			}
 			else if (this.pro == PropertyType.EleLoad)
 			{
-				text = "Icon/icon_load";
+				iconPath = "Icon/icon_load";
 				this.name.text = ConfigFileMgr.GetContentByKey("UpgradePro6", null);
 			}
 			else if (this.pro == PropertyType.EleMovementSpeed)
 			{
-				text = "Icon/icon_movement_ele";
+				iconPath = "Icon/icon_movement_ele";
 				this.name.text = ConfigFileMgr.GetContentByKey("UpgradePro10", null);
 				this.coinImg.gameObject.SetActive(false);
 			}
 			else if (this.pro == PropertyType.EleLoadingSpeed)
 			{
-				text = "Icon/icon_loading_ele";
+				iconPath = "Icon/icon_loading_ele";
 				this.name.text = ConfigFileMgr.GetContentByKey("UpgradePro2", null);
 			}
 		}
@@ -98,37 +98,36 @@ public class UpgradeCellView : TalroDorHelper
 		{
 			if (this.pro == PropertyType.Miners)
 			{
-				text = "Icon/icon_miners";
+				iconPath = "Icon/icon_miners";
 				this.name.text = ConfigFileMgr.GetContentByKey("UpgradePro9", null);
 				this.coinImg.gameObject.SetActive(false);
 			}
 			else if (this.pro == PropertyType.MinerWalkingSpeed)
 			{
-				text = "Icon/icon_movementSpeed";
+				iconPath = "Icon/icon_movementSpeed";
 				this.name.text = ConfigFileMgr.GetContentByKey("UpgradePro4", null);
 				this.coinImg.gameObject.SetActive(false);
 			}
 			else if (this.pro == PropertyType.MiningSpeed)
 			{
-				text = "Icon/icon_mining";
+				iconPath = "Icon/icon_mining";
 				this.name.text = ConfigFileMgr.GetContentByKey("UpgradePro7", null);
 			}
 			else if (this.pro == PropertyType.WorkerCapacity)
 			{
-				text = "Icon/icon_transporters";
+				iconPath = "Icon/icon_transporters";
 				this.name.text = ConfigFileMgr.GetContentByKey("UpgradePro8", null);
 			}
 			else if (this.pro == PropertyType.MineExtraction)
 			{
-				text = "Icon/icon_extraction";
+				iconPath = "Icon/icon_extraction";
 				this.name.text = ConfigFileMgr.GetContentByKey("UpgradePro11", null);
 			}
 		}
 		// The icon is built from a raw texture. The cast returns null when the resource is missing
 		// or not a texture, and the next line then throws.
-		Texture2D texture2D = Resources.Load(text) as Texture2D;
-		Sprite sprite = Sprite.Create(texture2D, new Rect(0f, 0f, (float)texture2D.width, (float)texture2D.height), new Vector2(0.5f, 0.5f));
-		this.icon.sprite = sprite;
+		Texture2D texture2D = Resources.Load(iconPath) as Texture2D;
+		this.icon.sprite = Sprite.Create(texture2D, new Rect(0f, 0f, texture2D.width, texture2D.height), new Vector2(0.5f, 0.5f));
 		// Row colours alternate by index, with even rows starting at index 0.
 		if (this.index % 2 == 0)
 		{
@@ -170,17 +169,17 @@ public class UpgradeCellView : TalroDorHelper
 			if (this.pro == PropertyType.LoadingSpeed)
 			{
 				BigNumber loadingSpeed = LWarehouseManager.GetLoadingSpeed(this.warehouseInfo);
-				BigNumber extraction3 = LWarehouseManager.GetLoadingSpeed(this.warehouseInfo, this.warehouseInfo.level + level);
+				BigNumber loadingSpeed2 = LWarehouseManager.GetLoadingSpeed(this.warehouseInfo, this.warehouseInfo.level + level);
 				this.curText.text = loadingSpeed.ToString() + " /s";
-				this.nextText.text = "+" + extraction3.Minus(loadingSpeed).ToString();
+				this.nextText.text = "+" + loadingSpeed2.Minus(loadingSpeed).ToString();
 				return;
 			}
 			if (this.pro == PropertyType.LoadperTransporter)
 			{
 				BigNumber loadPerTransporter = LWarehouseManager.GetLoadPerTransporter(this.warehouseInfo);
-				BigNumber extraction4 = LWarehouseManager.GetLoadPerTransporter(this.warehouseInfo, this.warehouseInfo.level + level);
+				BigNumber loadPerTransporter2 = LWarehouseManager.GetLoadPerTransporter(this.warehouseInfo, this.warehouseInfo.level + level);
 				this.curText.text = loadPerTransporter.ToString();
-				this.nextText.text = "+" + extraction4.Minus(loadPerTransporter).ToString();
+				this.nextText.text = "+" + loadPerTransporter2.Minus(loadPerTransporter).ToString();
 				return;
 			}
 			if (this.pro == PropertyType.WalkingSpeed)
