@@ -158,15 +158,15 @@ public class ElevatorView : TalroDorHelper
 
     IEnumerator Move(Vector3 startPos, Vector3 endPos)
     {
-        float _distance = Vector3.Distance(startPos, endPos);
+        float totalDistance = Vector3.Distance(startPos, endPos);
         float distance = 0;
-        while (distance <= _distance)
+        while (distance <= totalDistance)
         {
             // Speed is 160 units per second times the level speed times the buff. One 160-unit
             // shaft gap takes one second at 1x.
             distance += Time.deltaTime * 160 * LElevatorManager.GetMovemontSpeed(elevatorInfo) * walkingBuff;
             elevator.transform.localPosition = Vector3.Lerp(startPos, endPos,
-                distance / _distance);//中间帧的运算
+                distance / totalDistance);//中间帧的运算
             yield return null;
         }
 
