@@ -193,9 +193,8 @@ public class ManagerView : TalroDorHelper
                     iconBufKind = "icon_upgradeCost";
                     break;
             }
-            Texture2D d1 = Resources.Load("Icon/" + iconBufKind) as Texture2D;
-            Sprite sp1 = Sprite.Create(d1, new Rect(0, 0, d1.width, d1.height), new Vector2(0.5f, 0.5f));
-            buffImg.sprite = sp1;
+            Texture2D buffTexture = Resources.Load("Icon/" + iconBufKind) as Texture2D;
+            buffImg.sprite = Sprite.Create(buffTexture, new Rect(0, 0, buffTexture.width, buffTexture.height), new Vector2(0.5f, 0.5f));
 
             OnStatusChanged(managerInfo._status);
         }
