@@ -45,8 +45,8 @@ public class MainView:TalroDorHelper
         // or sign-in popup.
         if(!UserDefault.getInstance().getBoolForKey("player_guide"))
         {
-            int index = UserDefault.getInstance().getIntegerForKey("player_guide_index",0);
-            guideController.DoGuide(index);
+            int guideIndex = UserDefault.getInstance().getIntegerForKey("player_guide_index",0);
+            guideController.DoGuide(guideIndex);
             return;
         }
 
@@ -112,14 +112,14 @@ public class MainView:TalroDorHelper
         // unlocked.
         if (shaftList.Count < 30)
         {
-            lockShaft = Instantiate(shaftLockPrefab) as GameObject;
+            lockShaft = Instantiate(shaftLockPrefab);
             lockShaft.transform.SetParent(shaftContent);
             lockShaft.transform.localScale = Vector3.one;
             // Places the lock slot just below the last shaft. With height 160 and 3 shafts, y =
             // -160*3 - 120 = -600.
             lockShaft.transform.localPosition = new Vector3(-78, -height * shaftList.Count -120, 0);
 
-            barrier = Instantiate(barrierPrefab) as GameObject;
+            barrier = Instantiate(barrierPrefab);
             barrier.transform.SetParent(shaftContent);
             barrier.transform.localScale = Vector3.one;
             barrier.transform.localPosition = new Vector3(-78, -height * shaftList.Count - 120, 0);
@@ -138,8 +138,7 @@ public class MainView:TalroDorHelper
         {
             boostImg.gameObject.SetActive(true);
             Texture2D res = Resources.Load("Icon/icon_boost"+ ZGameDataMgr._boostMgr.GetMaxMultiples()) as Texture2D;
-            Sprite sp = Sprite.Create(res, new Rect(0, 0, res.width, res.height), new Vector2(0.5f, 0.5f));
-            boostImg.sprite = sp;
+            boostImg.sprite = Sprite.Create(res, new Rect(0, 0, res.width, res.height), new Vector2(0.5f, 0.5f));
         }
         else
         {
@@ -153,7 +152,7 @@ public class MainView:TalroDorHelper
     /// </summary>
     private void CreateShaft(bool showEffect = false)
     {
-        GameObject item = Instantiate(shaftItemPrefab) as GameObject;
+        GameObject item = Instantiate(shaftItemPrefab);
         item.transform.SetParent(shaftContent);
         item.transform.localScale = Vector3.one;
         item.transform.localPosition = new Vector3(0, -height * index - 80, 0);
