@@ -35,7 +35,7 @@ public class ShaftItemView : TalroDorHelper {
 	/// Miner x offsets keyed by miner number 1 to 6; more than six miners makes CreateMiner throw
 	/// KeyNotFoundException.
 	/// </summary>
-	Dictionary<int, float> dis = new Dictionary<int, float>() {
+	Dictionary<int, float> minerOffsets = new Dictionary<int, float>() {
 		{1, 10.0f},
 		{2, 17.5f},
 		{3, 2.5f},
@@ -88,10 +88,10 @@ public class ShaftItemView : TalroDorHelper {
 	}
 
 	private void InitMiners() {
-		int miners = LShaftManager.GetMiners(shaftData);
+		int minerCount = LShaftManager.GetMiners(shaftData);
 		// index counts miners already created, so repeated calls add only new ones as the level
 		// raises the miner count.
-		while (index < miners) {
+		while (index < minerCount) {
 			CreateMiner();
 			index++;
 		}
@@ -101,7 +101,7 @@ public class ShaftItemView : TalroDorHelper {
 		GameObject go = Instantiate(minerPrefab);
 		go.transform.SetParent(minerParent, false);
 		go.transform.localScale = Vector3.one;
-		go.transform.localPosition = new Vector3(dis[index+1], 0, 0);
+		go.transform.localPosition = new Vector3(minerOffsets[index+1], 0, 0);
 		// New miners go first among siblings so that they draw behind the earlier ones.
 		go.transform.SetAsFirstSibling();
 		go.GetComponent<MinerView>().shaft = shaftData;
@@ -152,9 +152,9 @@ public class ShaftItemView : TalroDorHelper {
 	}
 
 	public void ShowEffect() {
-		ParticleSystem[] ps1 = effect.GetComponentsInChildren<ParticleSystem>();
-		foreach(ParticleSystem p1 in ps1) {
-			p1.Play();
+		ParticleSystem[] particles = effect.GetComponentsInChildren<ParticleSystem>();
+		foreach(ParticleSystem particle in particles) {
+			particle.Play();
 		}
 	}
 
