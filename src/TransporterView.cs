@@ -41,7 +41,7 @@ public class TransporterView : TalroDorHelper
 	{
 		if (delay)
 		{
-			yield return new WaitForSeconds((float)this.index * 0.2f);
+			yield return new WaitForSeconds(this.index * 0.2f);
 		}
 		this.skeleton.AnimationState.SetAnimation(0, "tc", true);
 		this.skeleton.Skeleton.ScaleX = 1f;
@@ -63,24 +63,24 @@ public class TransporterView : TalroDorHelper
 		// empty store on arrival means the hauler returns with nothing.
 		while (ZGameDataMgr._elevatorDataMgr.GetStoreNum(this.mainView.area).IsBiggerThanZero() && LWarehouseManager.GetLoadPerTransporter(this.warehouseInfo).IsBiggerAndNotEquals(this.capacity))
 		{
-			BigNumber a = LWarehouseManager.GetLoadingSpeed(this.warehouseInfo).Multiply(this.loadingBuff * Time.deltaTime);
+			BigNumber amount = LWarehouseManager.GetLoadingSpeed(this.warehouseInfo).Multiply(this.loadingBuff * Time.deltaTime);
 			// Each frame's amount is capped first by what the store holds and then by the room
 			// left, so the store never goes negative and the load never exceeds the limit.
-			if (a.IsBiggerThan(ZGameDataMgr._elevatorDataMgr.GetStoreNum(this.mainView.area)))
+			if (amount.IsBiggerThan(ZGameDataMgr._elevatorDataMgr.GetStoreNum(this.mainView.area)))
 			{
-				a.SetNumber(ZGameDataMgr._elevatorDataMgr.GetStoreNum(this.mainView.area));
+				amount.SetNumber(ZGameDataMgr._elevatorDataMgr.GetStoreNum(this.mainView.area));
 			}
-			BigNumber c = this.capacity.AddNoChange(a);
-			BigNumber b = LWarehouseManager.GetLoadPerTransporter(this.warehouseInfo);
-			if (c.IsBiggerAndNotEquals(b))
+			BigNumber loaded = this.capacity.AddNoChange(amount);
+			BigNumber limit = LWarehouseManager.GetLoadPerTransporter(this.warehouseInfo);
+			if (loaded.IsBiggerAndNotEquals(limit))
 			{
-				a.SetNumber(b.MinusNoChange(this.capacity));
+				amount.SetNumber(limit.MinusNoChange(this.capacity));
 			}
-			this.capacity.Add(a);
-			ZGameDataMgr._elevatorDataMgr.MinusStoreNum(this.mainView.area, a);
+			this.capacity.Add(amount);
+			ZGameDataMgr._elevatorDataMgr.MinusStoreNum(this.mainView.area, amount);
 			// The amount in transit is tracked separately and removed again in RecycleEnd, when
 			// the same capacity is paid out.
-			ZGameDataMgr._warehouseDataMgr.AddTotalTransportation(this.mainView.area, a);
+			ZGameDataMgr._warehouseDataMgr.AddTotalTransportation(this.mainView.area, amount);
 			this.skeleton.timeScale = this.loadingBuff;
 			yield return null;
 		}
