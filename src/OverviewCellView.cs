@@ -95,8 +95,7 @@ public class OverviewCellView : TalroDorHelper {
 		// or this throws.
 		if (managerInfo._type == EManagerType.Shaft) {
 			extractionPanel.SetActive(true);
-			BigNumber e = LShaftManager.GetExtraction(shaftItem);
-			extraction.text = e.ToString() + "/s";
+			extraction.text = LShaftManager.GetExtraction(shaftItem).ToString() + "/s";
 			int convertIndex = (shaftItem.index + 1) % 100000 % 30;
 			if (convertIndex == 0) {
 				convertIndex = 30;
@@ -134,10 +133,9 @@ public class OverviewCellView : TalroDorHelper {
 		}
 
 		// Key is built as title then gender, e.g. "Icon/icon_manager_senior_female"; a missing
-		// texture makes t null and Sprite.Create throws.
-		Texture2D t = Resources.Load(spriteKey) as Texture2D;
-		Sprite s = Sprite.Create(t, new Rect(0, 0, t.width, t.height), new Vector2(0.5f, 0.5f));
-		head.sprite = s;
+		// texture makes headTexture null and Sprite.Create throws.
+		Texture2D headTexture = Resources.Load(spriteKey) as Texture2D;
+		head.sprite = Sprite.Create(headTexture, new Rect(0, 0, headTexture.width, headTexture.height), new Vector2(0.5f, 0.5f));
 
 		string effectSpriteKey = "";
 		if (managerInfo._bufKind == EManagerBufKind.LoadingSpeed) {
@@ -155,9 +153,8 @@ public class OverviewCellView : TalroDorHelper {
 			effectSpriteKey = "icon_upgradeCost";
 		}
 
-		Texture2D t1 = Resources.Load("Icon/" + effectSpriteKey) as Texture2D;
-		Sprite s1 = Sprite.Create(t1, new Rect(0, 0, t1.width, t1.height), new Vector2(0.5f, 0.5f));
-		icon.sprite = s1;
+		Texture2D iconTexture = Resources.Load("Icon/" + effectSpriteKey) as Texture2D;
+		icon.sprite = Sprite.Create(iconTexture, new Rect(0, 0, iconTexture.width, iconTexture.height), new Vector2(0.5f, 0.5f));
 	}
 
 	public void BuffClick() {
