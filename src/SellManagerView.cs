@@ -48,9 +48,8 @@ public class SellManagerView : TalroDorHelper {
 			spriteKey = spriteKey + "_male";
 		}
 
-		Texture2D t = Resources.Load(spriteKey) as Texture2D;
-		Sprite s = Sprite.Create(t, new Rect(0, 0, t.width, t.height), new Vector2(0.5f, 0.5f));
-		head.sprite = s;
+		Texture2D headTexture = Resources.Load(spriteKey) as Texture2D;
+		head.sprite = Sprite.Create(headTexture, new Rect(0, 0, headTexture.width, headTexture.height), new Vector2(0.5f, 0.5f));
 
 		effectDuration.text = string.Format(ConfigFileMgr.GetContentByKey("EffectDuration"), CSharpUtils.SecondToHMS(manager._effectTimeSec));
 
@@ -69,9 +68,8 @@ public class SellManagerView : TalroDorHelper {
 			effectSpriteKey = "icon_upgradeCost";
 		}
 
-		Texture2D t1 = Resources.Load("Icon/" + effectSpriteKey) as Texture2D;
-		Sprite s1 = Sprite.Create(t1, new Rect(0, 0, t1.width, t1.height), new Vector2(0.5f, 0.5f));
-		icon.sprite = s1;
+		Texture2D iconTexture = Resources.Load("Icon/" + effectSpriteKey) as Texture2D;
+		icon.sprite = Sprite.Create(iconTexture, new Rect(0, 0, iconTexture.width, iconTexture.height), new Vector2(0.5f, 0.5f));
 
 		// Refund base is the hire cost at the manager's _count; an unmatched type keeps the
 		// previous cost value.
