@@ -70,10 +70,9 @@ public class ManagerCellView : TalroDorHelper
 
         
         // Resources.Load returns null for a missing path, and the Sprite.Create below would then
-        // throw on d1.width.
-        Texture2D d1 = Resources.Load(str) as Texture2D;
-        Sprite sp2 = Sprite.Create(d1, new Rect(0, 0, d1.width, d1.height), new Vector2(0.5f, 0.5f));
-        head.sprite = sp2;
+        // throw on headTexture.width.
+        Texture2D headTexture = Resources.Load(str) as Texture2D;
+        head.sprite = Sprite.Create(headTexture, new Rect(0, 0, headTexture.width, headTexture.height), new Vector2(0.5f, 0.5f));
         duration.text = string.Format(ConfigFileMgr.GetContentByKey("EffectDuration"), CSharpUtils.SecondToHMS(managerInfo._effectTimeSec));
         string iconBufKind = "";
         switch (managerInfo._bufKind)
@@ -97,9 +96,8 @@ public class ManagerCellView : TalroDorHelper
                 iconBufKind = "icon_upgradeCost";
                 break;
         }
-        Texture2D d2 = Resources.Load("Icon/" + iconBufKind) as Texture2D;
-        Sprite sp1 = Sprite.Create(d2, new Rect(0, 0, d2.width, d2.height), new Vector2(0.5f, 0.5f));
-        icon.sprite = sp1;
+        Texture2D iconTexture = Resources.Load("Icon/" + iconBufKind) as Texture2D;
+        icon.sprite = Sprite.Create(iconTexture, new Rect(0, 0, iconTexture.width, iconTexture.height), new Vector2(0.5f, 0.5f));
         RefreshBtnText();
     }
 
