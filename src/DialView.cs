@@ -116,9 +116,9 @@ public class DialView : TalroDorHelper
             }
 
             //rotate
-            int value = cyclesNum * 360 + incomeTimes * 60;
+            int angle = cyclesNum * 360 + incomeTimes * 60;
             // FastBeyond360 keeps the full turns instead of taking the shortest path to the angle.
-            dialImg.transform.DORotate(new Vector3(0, 0, value), duration, RotateMode.FastBeyond360).SetEase(Ease.OutCubic).
+            dialImg.transform.DORotate(new Vector3(0, 0, angle), duration, RotateMode.FastBeyond360).SetEase(Ease.OutCubic).
                 OnComplete(() =>
                 {
                     btn1.interactable = true;
@@ -137,20 +137,20 @@ public class DialView : TalroDorHelper
                     }
                     else if (incomeTimes == 2)
                     {
-                        BigNumber e1 = ZGameDataMgr._elevatorDataMgr.GetExtractionByID(mainView.area);
-                        BigNumber e2 = ZGameDataMgr._shaftDataMgr.GetExtractionByID(mainView.area);
-                        BigNumber e3 = ZGameDataMgr._warehouseDataMgr.GetExtractionByID(mainView.area);
+                        BigNumber elevatorExtraction = ZGameDataMgr._elevatorDataMgr.GetExtractionByID(mainView.area);
+                        BigNumber shaftExtraction = ZGameDataMgr._shaftDataMgr.GetExtractionByID(mainView.area);
+                        BigNumber warehouseExtraction = ZGameDataMgr._warehouseDataMgr.GetExtractionByID(mainView.area);
                         // The production rate is limited by the slowest of elevator, shaft and
                         // warehouse.
-                        BigNumber e = BigNumber.Min(e1, e2, e3);
+                        BigNumber extraction = BigNumber.Min(elevatorExtraction, shaftExtraction, warehouseExtraction);
                         // If any stage produces nothing, the reward is forced to zero.
-                        if (e1.number == 0 || e2.number == 0 || e3.number == 0)
+                        if (elevatorExtraction.number == 0 || shaftExtraction.number == 0 || warehouseExtraction.number == 0)
                         {
-                            e.number = 0;
-                            e.units = 1;
+                            extraction.number = 0;
+                            extraction.units = 1;
                         }
                         // Pays 360 times the bottleneck rate, scaled by the active boost effect.
-                        BigNumber money = e.Multiply(360 * ZGameDataMgr._boostMgr.GetBoostEffect());
+                        BigNumber money = extraction.Multiply(360 * ZGameDataMgr._boostMgr.GetBoostEffect());
                         ZGameDataMgr._warehouseDataMgr.PlusGameCoin(money);
                         viewManager.ShowPrompt(string.Format(ConfigFileMgr.GetContentByKey("GetGameCoin"), money.ToString()));
                         viewManager.ShowGoldEffect();
