@@ -23,15 +23,15 @@ public class Guide : TalroDorHelper
     /// <summary>
     /// Offsets are in canvas units, added after the screen point is scaled to the parent rect.
     /// </summary>
-    void ResetGuidePos(float ylengh = 0f, float xlengh = 0f)
+    void ResetGuidePos(float yOffset = 0f, float xOffset = 0f)
     {
         if (tempGO != null)
         {
             Vector2 pos = uiCam.WorldToScreenPoint(tempGO.transform.position);
             // Converts screen pixels to canvas units by the rect-to-screen ratio. For example, a
             // 1080-wide canvas on a 540 px screen doubles x.
-            pos.x = base.transform.parent.GetComponent<RectTransform>().rect.width / Screen.width * pos.x + xlengh;
-            pos.y = base.transform.parent.GetComponent<RectTransform>().rect.height / Screen.height * pos.y + ylengh;
+            pos.x = base.transform.parent.GetComponent<RectTransform>().rect.width / Screen.width * pos.x + xOffset;
+            pos.y = base.transform.parent.GetComponent<RectTransform>().rect.height / Screen.height * pos.y + yOffset;
             target.transform.GetComponent<RectTransform>().anchoredPosition = pos;
             // overrideSorting lifts the highlighted object above the overlay, and SetTempSort
             // turns it off again.
