@@ -216,8 +216,8 @@ public class GuideController : TalroDorHelper
         if (!UserDefault.getInstance().getBoolForKey("player_guide", false))
         {
             guideIndex++;
-            int _guideIndex = UserDefault.getInstance().getIntegerForKey("player_guide_index", 0);
-            if (guideIndex > _guideIndex)
+            int savedIndex = UserDefault.getInstance().getIntegerForKey("player_guide_index", 0);
+            if (guideIndex > savedIndex)
             {
                 DoGuide(guideIndex);
             }
