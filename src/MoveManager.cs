@@ -13,7 +13,7 @@ public class MoveManager : MonoBehaviour
 
     private Vector2 reslutPos = Vector2.zero;
     public Transform target;
-    private bool flag;
+    private bool moving;
     private void Start()
     {
         StartCoroutine(Wait());
@@ -28,11 +28,11 @@ public class MoveManager : MonoBehaviour
     public void StartMove()
     {
         gameObject.GetComponent<Animator>().Play("play");
-        // flag blocks a second Move while one is running, but the Animator still replays on every
+        // moving blocks a second Move while one is running, but the Animator still replays on every
         // call.
-        if (!flag)
+        if (!moving)
         {
-            flag = true;
+            moving = true;
             StartCoroutine(Move());
         }
     }
@@ -48,11 +48,11 @@ public class MoveManager : MonoBehaviour
                     child.localPosition = pos;
                 }
                 );
-            // Example with 5 children: the last one starts at 0.8 + 4 × 0.12 = 1.28 s, and flag
+            // Example with 5 children: the last one starts at 0.8 + 4 × 0.12 = 1.28 s, and moving
             // clears at 1.6 s.
             yield return new WaitForSeconds(0.12f);
         }
         yield return new WaitForSeconds(0.2f);
-        flag = false;
+        moving = false;
     }
 }
