@@ -81,23 +81,23 @@ public class TextPic : Text
                 m_ImagesPool.Add(go.GetComponent<Image>());
             }
             //不断添加新图片到图片池里，最后再将其设置为图片参数(名称,size值)
-            var img = match.Groups[1].Value;
+            var spriteName = match.Groups[1].Value;
             // The size sets both width and height, so size=32 gives a 32 × 32 image.
             var size = float.Parse(match.Groups[2].Value);
             // The n-th tag uses pool entry n-1, which keeps the pool in the same order as
             // m_ImagesVertexIndex.
-            var imageSprite = m_ImagesPool[m_ImagesVertexIndex.Count - 1];
+            var tagImage = m_ImagesPool[m_ImagesVertexIndex.Count - 1];
             //当这个image的图片没有或者图片名与正则获取的图片ID不一样的时候，就应该将参入的ID号用来设置这个image的sprite
-            if (imageSprite.sprite == null || imageSprite.sprite.name != img)
+            if (tagImage.sprite == null || tagImage.sprite.name != spriteName)
             {
 
                 // Loaded from a Resources folder by the tag's name, and only when the current
                 // sprite's name differs.
-                imageSprite.sprite = Resources.Load<Sprite>(img);
+                tagImage.sprite = Resources.Load<Sprite>(spriteName);
             }
             //然后设置image的图片宽度等于获取组中的值
-            imageSprite.rectTransform.sizeDelta = new Vector2(size, size);
-            imageSprite.enabled = true;
+            tagImage.rectTransform.sizeDelta = new Vector2(size, size);
+            tagImage.enabled = true;
         }
         //直到遍历完图片池所有对象
         for (var i = m_ImagesVertexIndex.Count; i < m_ImagesPool.Count; i++)
