@@ -49,43 +49,43 @@ public class MineOverviewView : TalroDorHelper
         transportation1.text = warehouseExtraction.ToString() + " /s";
         transportation2.text = ElevatorExtraction.ToString() + " /s";
         transportation3.text = shaftExtraction.ToString() + " /s";
-        WarehouseItem item = ZGameDataMgr._warehouseDataMgr.GetWarehouseByID(mainView.area);
-        ManagerItem warehouse = ZGameDataMgr._warehouseDataMgr.GetManagerItem(mainView.area, item.index);
+        WarehouseItem warehouseItem = ZGameDataMgr._warehouseDataMgr.GetWarehouseByID(mainView.area);
+        ManagerItem warehouseManager = ZGameDataMgr._warehouseDataMgr.GetManagerItem(mainView.area, warehouseItem.index);
         // createCell returns an unassigned-style cell when there is no manager, so the component
         // checked below differs by case.
-        GameObject cell = createCell(warehouse, content1);
-        if (cell.GetComponent<OverviewCellView>() != null)
+        GameObject warehouseCell = createCell(warehouseManager, content1);
+        if (warehouseCell.GetComponent<OverviewCellView>() != null)
         {
-            cell.GetComponent<OverviewCellView>().warehouseItem = item;
+            warehouseCell.GetComponent<OverviewCellView>().warehouseItem = warehouseItem;
         }
         else
         {
-            cell.GetComponent<OverviewCellUnassignedView>().warehouseItem = item;
+            warehouseCell.GetComponent<OverviewCellUnassignedView>().warehouseItem = warehouseItem;
         }
-        ElevatorItem item2= ZGameDataMgr._elevatorDataMgr.GetElevatorByID(mainView.area);
-        ManagerItem elevator = ZGameDataMgr._elevatorDataMgr.GetManagerItem(mainView.area, item2.index);
-         GameObject cell2= createCell(elevator,content2);
-        if (cell2.GetComponent<OverviewCellView>() != null)
+        ElevatorItem elevatorItem= ZGameDataMgr._elevatorDataMgr.GetElevatorByID(mainView.area);
+        ManagerItem elevatorManager = ZGameDataMgr._elevatorDataMgr.GetManagerItem(mainView.area, elevatorItem.index);
+         GameObject elevatorCell= createCell(elevatorManager,content2);
+        if (elevatorCell.GetComponent<OverviewCellView>() != null)
         {
-            cell2.GetComponent<OverviewCellView>().elevatorItem = item2;
+            elevatorCell.GetComponent<OverviewCellView>().elevatorItem = elevatorItem;
         }
         else
         {
-            cell2.GetComponent<OverviewCellUnassignedView>().elevatorItem = item2;
+            elevatorCell.GetComponent<OverviewCellUnassignedView>().elevatorItem = elevatorItem;
         }
         List<ShaftItem> shaftItemList = new List<ShaftItem>();
          ZGameDataMgr._shaftDataMgr.GetShaftDataList(mainView.area,ref shaftItemList);
         foreach (ShaftItem shaftItem in shaftItemList)
         {
-            ManagerItem mi = ZGameDataMgr._shaftDataMgr.GetManagerItem(mainView.area, shaftItem.index);
-         GameObject cell3=   createCell(mi, content3);
-            if (cell3.GetComponent<OverviewCellView>() != null)
+            ManagerItem shaftManager = ZGameDataMgr._shaftDataMgr.GetManagerItem(mainView.area, shaftItem.index);
+         GameObject shaftCell=   createCell(shaftManager, content3);
+            if (shaftCell.GetComponent<OverviewCellView>() != null)
             {
-                cell3.GetComponent<OverviewCellView>().shaftItem = shaftItem;
+                shaftCell.GetComponent<OverviewCellView>().shaftItem = shaftItem;
             }
             else
             {
-                cell3.GetComponent<OverviewCellUnassignedView>().shaftItem = shaftItem;
+                shaftCell.GetComponent<OverviewCellUnassignedView>().shaftItem = shaftItem;
             }
         }
        
