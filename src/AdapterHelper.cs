@@ -9,14 +9,14 @@ public class AdapterHelper : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        float width = (float)Screen.width;
-        float height = (float)Screen.height;
+        float width = Screen.width;
+        float height = Screen.height;
         float realRatio = width / height;
         CanvasScaler canvasScaler = this.gameObject.GetComponent<CanvasScaler>();
-        var suoyinRatio = canvasScaler.referenceResolution;
-        float suoyinfRatio = suoyinRatio.x / suoyinRatio.y;
+        var referenceResolution = canvasScaler.referenceResolution;
+        float referenceRatio = referenceResolution.x / referenceResolution.y;
       
-        if (realRatio > suoyinfRatio)
+        if (realRatio > referenceRatio)
             canvasScaler.matchWidthOrHeight = value1;
         else
             canvasScaler.matchWidthOrHeight = value2;
