@@ -20,26 +20,22 @@ public class UseBuffWinView : TalroDorHelper
 		this.des.text = ConfigFileMgr.GetContentByKey("Effect", null);
 		if (this.manager._bufKind == EManagerBufKind.LoadingSpeed)
 		{
-			Text text = this.des;
-			text.text = text.text + this.manager._bufValue + ConfigFileMgr.GetContentByKey("EffectDes1", null);
+			this.des.text = this.des.text + this.manager._bufValue + ConfigFileMgr.GetContentByKey("EffectDes1", null);
 		}
 		else if (this.manager._bufKind == EManagerBufKind.MiningSpeed)
 		{
-			Text text2 = this.des;
-			text2.text = text2.text + this.manager._bufValue + ConfigFileMgr.GetContentByKey("EffectDes2", null);
+			this.des.text = this.des.text + this.manager._bufValue + ConfigFileMgr.GetContentByKey("EffectDes2", null);
 		}
 		else if (this.manager._bufKind == EManagerBufKind.MovementSpeed)
 		{
-			Text text3 = this.des;
-			text3.text = text3.text + this.manager._bufValue + ConfigFileMgr.GetContentByKey("EffectDes3", null);
+			this.des.text = this.des.text + this.manager._bufValue + ConfigFileMgr.GetContentByKey("EffectDes3", null);
 		}
 		else if (this.manager._bufKind == EManagerBufKind.UpgradeCost)
 		{
 			// For the cost buff, a factor of 0.8 is shown as "-20", meaning a 20 percent cut.
-			Text text4 = this.des;
-			text4.text = string.Concat(new object[]
+			this.des.text = string.Concat(new object[]
 			{
-				text4.text,
+				this.des.text,
 				"-",
 				(1f - this.manager._bufValue) * 100f,
 				ConfigFileMgr.GetContentByKey("EffectDes4", null)
