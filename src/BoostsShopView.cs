@@ -48,12 +48,12 @@ public class BoostsShopView : TalroDorHelper
     {
         yield return null;
 
-        Vector2 size = content1.GetComponent<RectTransform>().sizeDelta;
-        banner.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -120f - size.y);
-        content2.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -220f - size.y);
-        Vector2 size2 = content2.GetComponent<RectTransform>().sizeDelta;
+        Vector2 content1Size = content1.GetComponent<RectTransform>().sizeDelta;
+        banner.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -120f - content1Size.y);
+        content2.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -220f - content1Size.y);
+        Vector2 content2Size = content2.GetComponent<RectTransform>().sizeDelta;
 
-        content.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 220f + size.y + size2.y);
+        content.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 220f + content1Size.y + content2Size.y);
     }
 
     /// <summary>

@@ -93,9 +93,9 @@ public class BoostsView : TalroDorHelper
     IEnumerator ResetHieght()
     {
         yield return null;
-        float temp = content.GetComponent<RectTransform>().sizeDelta.y;
+        float contentHeight = content.GetComponent<RectTransform>().sizeDelta.y;
         // Scroll height is the owned list plus 380, e.g. 600 gives 980; the width is fixed at 516.
-        scrollContet.GetComponent<RectTransform>().sizeDelta = new Vector2(516, temp + 380f);
+        scrollContet.GetComponent<RectTransform>().sizeDelta = new Vector2(516, contentHeight + 380f);
     }
 
     public void Open()

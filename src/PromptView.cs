@@ -24,12 +24,12 @@ public class PromptView : MonoBehaviour {
 	}
 
 	IEnumerator ScaleToOne() {
-		float _duration = 0.0f;
-		while (_duration < duration) {
-			_duration += Time.deltaTime;
+		float elapsed = 0.0f;
+		while (elapsed < duration) {
+			elapsed += Time.deltaTime;
 			// The last step can overshoot 1 in time, but Vector3.Lerp clamps t, so scale ends
 			// exactly at one.
-			gameObject.transform.localScale = Vector3.Lerp(Vector3.zero, Vector3.one, _duration / duration);
+			gameObject.transform.localScale = Vector3.Lerp(Vector3.zero, Vector3.one, elapsed / duration);
 			yield return null;
 		}
 		yield return new WaitForSeconds(1);
@@ -37,10 +37,10 @@ public class PromptView : MonoBehaviour {
 	}
 
 	IEnumerator ScaleToZero() {
-		float _duration = 0.0f;
-		while (_duration < duration) {
-			_duration += Time.deltaTime;
-			gameObject.transform.localScale = Vector3.Lerp(Vector3.one, Vector3.zero, _duration / duration);
+		float elapsed = 0.0f;
+		while (elapsed < duration) {
+			elapsed += Time.deltaTime;
+			gameObject.transform.localScale = Vector3.Lerp(Vector3.one, Vector3.zero, elapsed / duration);
 			yield return null;
 		}
 		// Destroying here means each Show needs a fresh instance; calling Show twice on one object
