@@ -100,7 +100,7 @@ public class FSMBaseState
         {
             return stateID;
         }
-        return "NullFSMStateID";
+        return sFSMStateID.NullFSMStateID;
     }
 
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 public class FSMIdleState : FSMBaseState
 {
     public FSMIdleState(FSMSystem fsmSystem)
-        : base(fsmSystem, "IdleFSMStateID")
+        : base(fsmSystem, sFSMStateID.IdleFSMStateID)
     { }
 
 
@@ -53,7 +53,7 @@ public class FSMIdleState : FSMBaseState
                 Debug.Log("目标状态机为空");
                 return;
             }
-            mFSMSystem.TransitionFSMState("MiningFSMT");
+            mFSMSystem.TransitionFSMState(sFSMTransition.Mining);
         }        
     }
 

@@ -2,7 +2,7 @@ using UnityEngine;
 public class FSMMiningState : FSMBaseState
 {
     public FSMMiningState(FSMSystem fsmSystem)
-        : base(fsmSystem, "MiningFSMStateID")
+        : base(fsmSystem, sFSMStateID.MiningFSMStateID)
     {
 
     }
@@ -45,6 +45,6 @@ public class FSMMiningState : FSMBaseState
     public override void TransitionReason()
     {
         // Fires unconditionally, so mining hands over to transport on the first check.
-        mFSMSystem.TransitionFSMState("TransportationFSMT");
+        mFSMSystem.TransitionFSMState(sFSMTransition.Transportation);
     }
 }

@@ -101,7 +101,7 @@ public class FSMSystem
         // 获取状态转换条件对应的状态ID
         string stateID = mCurrentState.GetStateIdByTransition(transition);
         // 判断状态ID是否有效 初始化为NULLStateID
-        if (stateID != "NullFSMStateID")
+        if (stateID != sFSMStateID.NullFSMStateID)
         {
             // 切换当前状态的ID
             mCurrentStateID = stateID;

@@ -3,7 +3,7 @@ using UnityEngine;
 public class FSMTransportState : FSMBaseState
 {
     public FSMTransportState(FSMSystem fsmSystem)
-        : base(fsmSystem, "TransportFSMStateID")
+        : base(fsmSystem, sFSMStateID.TransportFSMStateID)
     {
 
     }
@@ -48,6 +48,6 @@ public class FSMTransportState : FSMBaseState
     {
         // Always goes to unloading. The IdleFSMT and MiningFSMT transitions registered for this
         // state are not fired here.
-        mFSMSystem.TransitionFSMState("UnloadingFSMT");
+        mFSMSystem.TransitionFSMState(sFSMTransition.Unloading);
     }
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 public class FSMUnloadState : FSMBaseState
 {
     public FSMUnloadState(FSMSystem fsmSystem)
-        : base(fsmSystem, "UnloadFSMStateID")
+        : base(fsmSystem, sFSMStateID.UnloadFSMStateID)
     {
 
     }
@@ -48,6 +48,6 @@ public class FSMUnloadState : FSMBaseState
     {
        // Unloading always returns to transport, so as written these states keep cycling between
        // transport and unload.
-       mFSMSystem.TransitionFSMState("TransportationFSMT");
+       mFSMSystem.TransitionFSMState(sFSMTransition.Transportation);
     }
 }

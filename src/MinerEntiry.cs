@@ -15,18 +15,18 @@ public class MinerEntiry : MonoBehaviour
         fsmSystem = new FSMSystem(this.gameObject);
 
         FSMBaseState idleState = new FSMIdleState(fsmSystem);
-        idleState.AddTransition("MiningFSMT", "MiningFSMStateID");
+        idleState.AddTransition(sFSMTransition.Mining, sFSMStateID.MiningFSMStateID);
 
         FSMBaseState miningState = new FSMMiningState(fsmSystem);
-        miningState.AddTransition("TransportationFSMT", "TransportFSMStateID");
+        miningState.AddTransition(sFSMTransition.Transportation, sFSMStateID.TransportFSMStateID);
 
         FSMBaseState transportState = new FSMTransportState(fsmSystem);
-        transportState.AddTransition("IdleFSMT", "IdleFSMStateID");
-        transportState.AddTransition("UnloadingFSMT", "UnloadFSMStateID");
-        transportState.AddTransition("MiningFSMT", "MiningFSMStateID");
+        transportState.AddTransition(sFSMTransition.Idle, sFSMStateID.IdleFSMStateID);
+        transportState.AddTransition(sFSMTransition.Unloading, sFSMStateID.UnloadFSMStateID);
+        transportState.AddTransition(sFSMTransition.Mining, sFSMStateID.MiningFSMStateID);
 
         FSMBaseState unloadState = new FSMUnloadState(fsmSystem);
-        unloadState.AddTransition("TransportationFSMT", "TransportFSMStateID");
+        unloadState.AddTransition(sFSMTransition.Transportation, sFSMStateID.TransportFSMStateID);
 
         fsmSystem.AddFSMSate(idleState);
         fsmSystem.AddFSMSate(miningState);
