@@ -54,7 +54,7 @@ public class AppsflyerMgr {
     }
     public static void TrackUnlock(MineType mineType, int floor)
     {
-        TrackEvent("unlockMine" + (int)mineType + "_" + floor);
+        TrackEvent(EventConst.UnlockShaftMine + (int)mineType + "_" + floor);
         if (condition.ContainsKey(floor) && eventStr.ContainsKey(floor) && ZGameDataMgr.IsLonger(condition[floor]))
         {
             TrackEvent(eventStr[floor]);
