@@ -25,14 +25,14 @@ public class LoginSignView : TalroDorHelper
 	void InitView()
     {
         int day = ZGameDataMgr._signRewardMgr.loginDay;
-        bool flag = ZGameDataMgr._signRewardMgr.signed;
+        bool signed = ZGameDataMgr._signRewardMgr.signed;
 
         for (int i = 0; i < dayTexts.Length; i++)
         {
             dayTexts[i].text = string.Format(ConfigFileMgr.GetContentByKey("DayValue"), i + 1);
             // Days before the current one are marked. The current day is marked only once signed.
             // loginDay is 1-based.
-            if (i < day - 1 || (i == day - 1 && flag))
+            if (i < day - 1 || (i == day - 1 && signed))
             {
                 signedImgs[i].gameObject.SetActive(true);
             }
@@ -44,7 +44,7 @@ public class LoginSignView : TalroDorHelper
             valueTexts[i].text = "X" + LSignManager.GetRewardByDay(i + 1);
         }
 
-        if (flag)
+        if (signed)
         {
             SetBtnInteractable(false);
         }
@@ -62,11 +62,11 @@ public class LoginSignView : TalroDorHelper
         SetBtnInteractable(false);
     }
 
-    void SetBtnInteractable(bool flag)
+    void SetBtnInteractable(bool interactable)
     {
         foreach (Button btn in btns)
         {
-            btn.interactable = flag;
+            btn.interactable = interactable;
         }
     }
 

@@ -40,16 +40,16 @@ public class OfflineGainView : TalroDorHelper
 
     public void RefreshView()
     {
-        BigNumber ElevatorExtraction = ZGameDataMgr._elevatorDataMgr.GetExtractionByID(mainView.area, false);
+        BigNumber elevatorExtraction = ZGameDataMgr._elevatorDataMgr.GetExtractionByID(mainView.area, false);
         BigNumber shaftExtraction = ZGameDataMgr._shaftDataMgr.GetExtractionByID(mainView.area, false);
         BigNumber warehouseExtraction = ZGameDataMgr._warehouseDataMgr.GetExtractionByID(mainView.area, false);
         int time = ZGameDataMgr.GetOfflineSecTime( mainView.area);
         // Output is limited by the slowest stage, so the reward uses the minimum of the three
         // rates.
-        BigNumber reward = BigNumber.Min(new BigNumber[] { ElevatorExtraction, shaftExtraction, warehouseExtraction });        
+        BigNumber reward = BigNumber.Min(new BigNumber[] { elevatorExtraction, shaftExtraction, warehouseExtraction });        
         // If any stage produces nothing, the reward is zero; it is marked collected and the popup
         // closes at once.
-        if (ElevatorExtraction.number == 0|| shaftExtraction.number == 0 || warehouseExtraction.number == 0)
+        if (elevatorExtraction.number == 0|| shaftExtraction.number == 0 || warehouseExtraction.number == 0)
         {
             reward.number = 0;
             reward.units = 1;
